@@ -1,0 +1,23 @@
+/*
+ * Turns on the Antialiasing image effect on this object only when running on a console platform;
+ * otherwise leaves it untouched.
+ */
+using UnityEngine;
+using UnityEngine.Assertions;
+using UnityStandardAssets.ImageEffects;
+
+public class AAControl : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	    if(Application.isConsolePlatform) {
+	        Antialiasing aa = gameObject.GetComponent<Antialiasing>();
+            aa.enabled = true;
+	    }
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CCFramerateFix : MonoBehaviour {
+
+	void Start () {
+		Application.targetFrameRate = 60;
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+using TMPro;
+
+
+public class CCMusicVolumeSettings : MonoBehaviour
+{
+    public TextMeshPro musicVolumeLabel;
+
+    private float spetSize = 0.1f;
+
+    void Start()
+    {
+        Refresh();
+    }
+
+    private void Refresh()
+    {
+        float volume = CCDataManager.LoadMusicVolumeSettings();
+        SoundManager.SetVolumeMusic(volume);
+        musicVolumeLabel.text = (volume * 100) + "%";
+    }
+
+    public void NextVolume()
+    {
+        float volume = CCDataManager.LoadMusicVolumeSettings();
+        float newVolume = volume - spetSize;
+
+        if(newVolume < 0) {
+            newVolume = 1.0f;
+        }
+
+        CCDataManager.SaveMusicVolumeSettings(newVolume);
+        Refresh();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CCPlayerPrefsDeleteAll : MonoBehaviour {
+
+	public void DeleteAll()
+	{
+		PlayerPrefs.DeleteAll();
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CCPlayerSpawnPosition : CCObject {
+	public CCPlayerSpawnPosition() {
+	}
+
+	public override void CCStart () {
+		base.CCStart ();
+	}
+
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+
+public class CCTeleport : CCObject {
+	public AudioClip teleportSFX;
+	public ParticleSystem teleportParticle;
+
+	public override void OnTriggerEnterCCObject (CCObject obj, Collider2D other)
+	{
+		base.OnTriggerEnterCCObject (obj, other);
+
+
+		CCObject target = null; 
+		foreach(string k in this.targetObjects.Keys){
+			target = this.targetObjects [k];
+			if (target != null) {
+				break;
+			}
+		}
+		poolManager.Spawn(teleportParticle, target.position, Quaternion.identity, target.transform);
+		Play3dAudio(teleportSFX, false);
+		if(obj.GetComponent<CCPlayer>() != null && CCGameManager.GetInstance().gameMode == GameMode.COLLECTIVE) {
+			CCGameManager.GetInstance ().playerList.ForEach (delegate(CCPlayer tmp) {
+				tmp.transform.position = target.transform.position;
+		        tmp.EnableDoubleJump();
+
+			});
+		} else {
+			obj.transform.position = target.transform.position;
+		}
+	}
+}
