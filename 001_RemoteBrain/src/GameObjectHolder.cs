@@ -331,7 +331,7 @@ namespace RemoteBrain {
                 if (mRenderer == ERenderer.Mesh) {
                     MeshFilter meshFilter = go.GetComponent<MeshFilter>();
                     if (meshFilter == null) {
-                        mBoundMinDirty = false;
+                        mBoundMaxDirty = false;
                     } else {
                         mBoundMax = meshFilter.mesh.bounds.max;
                     }
@@ -465,7 +465,7 @@ namespace RemoteBrain {
                     if (mRendererDirty) {
                         if (mRenderer == ERenderer.None) {
                             if (go.GetComponent<MeshRenderer>() != null) {
-                                if (go.GetComponent<MeshRenderer>() == null) {
+                                if (go.GetComponent<MeshRenderer>() != null) {
                                     if (mHolderType == EHolderType.Local) {
                                         UnityEngine.Object.Destroy(go.GetComponent<MeshRenderer>());
                                     } else {
@@ -651,8 +651,8 @@ namespace RemoteBrain {
                             mBoundMaxDirty = true;
                         }
                     } else if (mRenderer == ERenderer.Sprite) {
-                        if (mBoundMinDirty) {
-                            mBoundMinDirty = false;
+                        if (mBoundMaxDirty) {
+                            mBoundMaxDirty = false;
                         }
                     }
                 }

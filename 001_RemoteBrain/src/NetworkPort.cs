@@ -2,8 +2,8 @@ namespace RemoteBrain
 {
     public class NetworkPort
     {
-		public const int RemoteBrainPort = 61234;
-		public const int MulticastPort = 6123;
-		public const string MulticastAddress = "224.5.6.7";
+		public static int RemoteBrainPort = 61234;
+		public static int MulticastPort = 6123;
+		public static string MulticastAddress = "224.5.6.7";
     }
 }

@@ -57,6 +57,7 @@ namespace RemoteBrain
 			{
 				if (mRemoteBrainServer.mNetworkManagerServer != null)
 					mRemoteBrainServer.mNetworkManagerServer.Close();
+				Application.RegisterLogCallback(null);
 				
 				mRemoteBrainServer = null;
 			}
@@ -92,7 +93,7 @@ namespace RemoteBrain
 			// Networking
 			mNetworkManagerServer = new NetworkManagerServer();
 			
-			mNetworkManagerServer.Listen(61234);
+			mNetworkManagerServer.Listen(NetworkPort.RemoteBrainPort);
 			
 			Application.runInBackground = true;
 		}
@@ -355,9 +356,12 @@ namespace RemoteBrain
 				
 				if (netRemovedMsg != null)
 					mNetworkManagerServer.SendMessage(netRemovedMsg);
-				
-				mRemovedTriggers.Clear();
 			}
+			
+			// Remove triggers staged for removal
+			foreach (RemoteTrigger trigger in mRemovedTriggers)
+				mNetworkManagerServer.SendMessage(new NetRemoveTriggerMessage(trigger.id));
+			mRemovedTriggers.Clear();
 			
 			// Add pending triggers
 			if (mPendingTriggers.Count > 0)
@@ -581,8 +585,8 @@ namespace RemoteBrain
 			//	the list.
 			
 			// No renderer, no camera
-			if (holder.Renderer == GameObjectHolder.ERenderer.NONE &&
-			    holder.camera == GameObjectHolder.ECamera.NONE)
+			if (holder.Renderer == GameObjectHolder.ERenderer.None &&
+			    holder.camera == GameObjectHolder.ECamera.None)
 			{
 				netMsg = new NetAddGameObjectMessage(
 				                                     holder.InstanceID, 
@@ -595,8 +599,8 @@ namespace RemoteBrain
 													);
 			}
 			// No renderer, camera enabled
-			else if (holder.Renderer == GameObjectHolder.ERenderer.NONE &&
-			         holder.camera != GameObjectHolder.ECamera.NONE)
+			else if (holder.Renderer == GameObjectHolder.ERenderer.None &&
+			         holder.camera != GameObjectHolder.ECamera.None)
 			{
 				netMsg = new NetAddGameObjectMessage(
 				                                     holder.InstanceID, 
@@ -614,8 +618,8 @@ namespace RemoteBrain
 				                                    );
 			}
 			// Renderer enabled, no camera
-			else if (holder.Renderer != GameObjectHolder.ERenderer.NONE &&
-			         holder.camera == GameObjectHolder.ECamera.NONE)
+			else if (holder.Renderer != GameObjectHolder.ERenderer.None &&
+			         holder.camera == GameObjectHolder.ECamera.None)
 			{
 				netMsg = new NetAddGameObjectMessage(
 				                                     holder.InstanceID, 

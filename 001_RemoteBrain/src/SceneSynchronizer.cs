@@ -178,7 +178,7 @@ namespace RemoteBrain
 
         private bool AddNewGO(GameObject go)
         {
-            var gameObjectHolder = mPedningHolders.Find(x => x.InstanceID == go.GetInstanceID() && x.ObjectType == Holder.EObjectType.GameObjectObject) as GameObjectHolder;
+            var gameObjectHolder = FindGameObjectHolder(go.GetInstanceID());
             if(gameObjectHolder == null)
             {
                 gameObjectHolder = new GameObjectHolder(go);

@@ -213,11 +213,11 @@ namespace RemoteBrain
 		{
 			try
 			{
-				IPAddress groupIP = IPAddress.Parse("224.5.6.7");
+				IPAddress groupIP = IPAddress.Parse(NetworkPort.MulticastAddress);
 				mMulticastSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 				mMulticastSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, new MulticastOption(groupIP));
 				mMulticastSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, 1);
-				IPEndPoint localEndPoint = new IPEndPoint(groupIP, 6123);
+				IPEndPoint localEndPoint = new IPEndPoint(groupIP, NetworkPort.MulticastPort);
 				mMulticastSocket.Connect(localEndPoint);
 			}
 			catch (Exception)

@@ -263,7 +263,7 @@ public class CCInputManager : MonoBehaviour
 		// The menu button opens the mission overlay in mission mode and the multiplayer overlay in
 		// deathmatch, and only while the game is not paused.
 		if (inputDevice.MenuWasPressed && !CCGameManager.GetInstance ().paused) {
-			if(CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.MISSION)
+			if(CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.NORMAL)
 			{
 				CCGuiManager.GetInstance ().OpenMissionOverlay ();
 			}
@@ -286,7 +286,7 @@ public class CCInputManager : MonoBehaviour
 			}
 			
 			if (inputDevice.Action4.WasPressed) {
-				if(CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.MISSION)
+				if(CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.NORMAL)
 				{
 					CCGuiManager.GetInstance ().OpenSkinOverlay ();
 				}

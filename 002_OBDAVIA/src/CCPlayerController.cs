@@ -57,7 +57,7 @@ public class CCPlayerController : MonoBehaviour {
             if (playerActions.skinSelect.WasPressed && !CCGameManager.GetInstance().paused)
 			{
 
-                if (CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.STANDART) {
+                if (CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.NORMAL) {
                     CCGuiManager.GetInstance().OpenSkinOverlay();
                 } 
                 if (CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.DEATHMATCH) {
@@ -68,7 +68,7 @@ public class CCPlayerController : MonoBehaviour {
             //menu
 			if(playerActions.menu.WasPressed && !CCGameManager.GetInstance().paused) 
 			{
-                if (CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.STANDART) {
+                if (CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.NORMAL) {
                     CCGuiManager.GetInstance().OpenMissionOverlay();
                 }
                 if (CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.DEATHMATCH) {

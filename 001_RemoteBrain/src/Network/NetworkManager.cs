@@ -54,7 +54,7 @@ namespace RemoteBrain.Network
 		//     true/false if duplicate message should be serached before adding it to the queue.
 		//     In case we searching duplicates and one is found the old message is replaced with
 		//     the new message.
-		public void SendMessage(NetMessage newMessage, bool searchDuplicate)
+		public void SendMessage(NetMessage newMessage, bool searchDuplicate = false)
 		{
 			if (searchDuplicate == true)
 			{

@@ -1,0 +1,18 @@
+/*
+ * Keeps the saved data in the console's connected storage; load gives "" when nothing is saved.
+ */
+public partial class CCXboxOneCloudSave
+{
+	private const string saveName = "ccsavegame.dat";
+
+	public string load()
+	{
+		string json = XboxConnectedStorage.Read(saveName);
+		return json ?? string.Empty;
+	}
+
+	public void save(string json)
+	{
+		XboxConnectedStorage.Write(saveName, json);
+	}
+}
