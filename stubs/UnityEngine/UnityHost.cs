@@ -80,6 +80,8 @@ namespace UnityEngine
 			fixedAccumulator = 0f;
 			Time.HostReset();
 			Application.HostReset();
+			Physics2D.HostReset();
+			Animator.HostReset();
 		}
 	}
 }
