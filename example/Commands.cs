@@ -67,7 +67,9 @@ public static class Commands
 			string path = go.name;
 			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
 			UILabel label = go.GetComponent<UILabel>();
-			Console.WriteLine("  " + path + (label != null ? " \"" + label.text + "\"" : ""));
+			TMPro.TextMeshPro text = go.GetComponent<TMPro.TextMeshPro>();
+			string shown = label != null ? label.text : text != null ? text.text : null;
+			Console.WriteLine("  " + path + (shown != null ? " \"" + shown + "\"" : ""));
 		}
 	}
 }

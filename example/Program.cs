@@ -10,7 +10,8 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Setup();
-		Application.LoadLevel("StartMenu");
+		// The Android build starts with the intro movie (Intro), the others with the start menu.
+		Application.LoadLevel(Application.platform == RuntimePlatform.Android ? "Intro" : "StartMenu");
 		UnityHost.Step(5);
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -18,18 +19,26 @@ public static class Program
 		return 0;
 	}
 
-	// Paths, the RemoteBrain address kept on this machine, the scenes, the prefabs and the animation events.
+	// Paths, the platform ($OBDAVIA_PLATFORM, e.g. Android), the RemoteBrain address kept on this machine, the scenes, the prefabs and the animation events.
 	public static void Setup()
 	{
-		string root = AppContext.BaseDirectory;
-		while (root != null && !Directory.Exists(Path.Combine(root, "002_OBDAVIA", "StreamingAssets")))
-			root = Path.GetDirectoryName(root);
+		string root = FindRoot(AppContext.BaseDirectory) ?? FindRoot(Directory.GetCurrentDirectory());
 		string data = Environment.GetEnvironmentVariable("OBDAVIA_DATA")
 			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".obdavia");
 		Directory.CreateDirectory(data);
 		UnityHost.SetPaths(Path.Combine(root ?? ".", "002_OBDAVIA", "StreamingAssets"), data);
+		string platform = Environment.GetEnvironmentVariable("OBDAVIA_PLATFORM");
+		if (platform != null) UnityHost.SetPlatform(Enum.Parse<RuntimePlatform>(platform, true));
 		RemoteBrain.NetworkPort.MulticastAddress = "127.0.0.1";
 		Prefabs.Register();
 		Scenes.Register();
+	}
+
+	// The checkout's root: the folder above the program (or the current one) that holds the game's streaming assets.
+	static string FindRoot(string folder)
+	{
+		while (folder != null && !Directory.Exists(Path.Combine(folder, "002_OBDAVIA", "StreamingAssets")))
+			folder = Path.GetDirectoryName(folder);
+		return folder;
 	}
 }

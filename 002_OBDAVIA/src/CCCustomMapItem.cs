@@ -53,12 +53,11 @@ public class CCCustomMapItem : MonoBehaviour
         CCCustomMapsController.Instance.DownloadMap(data, delegate(string fullDirectoryPath, bool error) {
             if (!error)
             {
-                // Versus maps load from the story map folder and keep the menu, while others use
-                // the custom folder and skip it. Only the last segment of the download directory
-                // is kept as the level name.
+                // Versus maps load from the story map folder, others from the custom folder; either
+                // way the map is marked custom. Only the last segment of the download directory is
+                // kept as the level name.
                 var path = this.versusMap ? CCFilePath.GetMapXmlPath(CCMapType.STORY) : CCFilePath.GetMapXmlPath(CCMapType.CUSTOM);
-                var skipMenu = !this.versusMap;
-                CCStateMachine.getInstance().map = new CCLevelData(getFileName(fullDirectoryPath), path, skipMenu);
+                CCStateMachine.getInstance().map = new CCLevelData(getFileName(fullDirectoryPath), path, true);
                 TransitionManager.GetInstance().LoadGame();
             }
         });

@@ -25,6 +25,8 @@ public class CCGooglePlayLeaderBoard : CCLeaderboard
 
     public CCGooglePlayLeaderBoard()
     {
+        GooglePlayConnection.ActionConnectionResultReceived += this.ActionConnectionResultReceived;
+        GooglePlayManager.ActionLeaderboardsLoaded += this.OnLeaderBoardsLoaded;
     }
 
     /// <summary>

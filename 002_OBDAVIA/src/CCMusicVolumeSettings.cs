@@ -17,13 +17,13 @@ public class CCMusicVolumeSettings : MonoBehaviour
     {
         float volume = CCDataManager.LoadMusicVolumeSettings();
         SoundManager.SetVolumeMusic(volume);
-        musicVolumeLabel.text = (volume * 100) + "%";
+        musicVolumeLabel.text = (int)System.Math.Round(volume * 100) + "%";
     }
 
     public void NextVolume()
     {
         float volume = CCDataManager.LoadMusicVolumeSettings();
-        float newVolume = volume - spetSize;
+        float newVolume = (float)System.Math.Round(volume - spetSize, 1);
 
         if(newVolume < 0) {
             newVolume = 1.0f;

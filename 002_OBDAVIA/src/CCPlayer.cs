@@ -918,7 +918,7 @@ using UnityEngine;
 				{
 					GetComponent<Rigidbody2D>().AddForceAtPosition( force, contactPoint );
 				}
-				health += damage;
+				health -= damage;
 				
 				gameManager.statsManager.PlayerTakeDamage( damage );
 	

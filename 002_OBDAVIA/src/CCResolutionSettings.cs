@@ -16,6 +16,7 @@ public class CCResolutionSettings : MonoBehaviour
         supportedResolutions = Screen.resolutions;
 
         resolutionLabel.text = CCDataManager.LoadResolutionSettings();
+        selectedResolution = System.Array.Find(supportedResolutions, r => ResolutionString(r) == resolutionLabel.text);
     }
 
     public string ResolutionString(Resolution resolution) {

@@ -17,13 +17,13 @@ public class CCSoundVolumeSettings : MonoBehaviour
     {
         float volume = CCDataManager.LoadSoundVolumeSettings();
         SoundManager.SetVolumeSFX(volume);
-        soundVolumeLabel.text = (volume * 100) + "%";
+        soundVolumeLabel.text = (int)System.Math.Round(volume * 100) + "%";
     }
 
     public void NextVolume()
     {
         float volume = CCDataManager.LoadSoundVolumeSettings();
-        float newVolume = volume - spetSize;
+        float newVolume = (float)System.Math.Round(volume - spetSize, 1);
 
         if(newVolume < 0) {
             newVolume = 1.0f;

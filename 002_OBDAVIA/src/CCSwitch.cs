@@ -83,8 +83,8 @@ public class CCSwitch : CCObject {
 	{
 		bool return_var = false;
 		foreach (CCPlayer p in new List<CCPlayer>(playerInSwitchList)) {
-			if (! player.boxCollider.bounds.Intersects (boxCollider.bounds)) {
-				OnTriggerExitPlayer (player);
+			if (! p.boxCollider.bounds.Intersects (boxCollider.bounds)) {
+				OnTriggerExitPlayer (p);
 			} else if(p == player && this.IsToggleable()) {
 				return_var = this.Toggle ();
 			}

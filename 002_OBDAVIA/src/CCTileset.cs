@@ -32,7 +32,7 @@ public class CCTileset
 		//<tileset> (assuming .png)
 		//  <image source=TILESETNAME.PNG/>
 		this.sourceRaw = CCXMLHelper.ReadStringAttribute(node.Element("image"), "source", string.Empty);
-		this.source = Path.GetDirectoryName(this.sourceRaw) + Path.GetFileName(this.sourceRaw);
+		this.source = Path.Combine(Path.GetDirectoryName(this.sourceRaw), Path.GetFileName(this.sourceRaw));
 		this.url = xmlPath + source;
 		if (!url.Contains("://")) { this.url = "file://" + url; }
 	}

@@ -151,7 +151,7 @@ public class CCWorldMapItem : MonoBehaviour
 			// starActivated.
 			int count = levelData.GetMissionCompletedCount();
 			for (int i = 0; i < count; i++) {
-				if (starsSpriteRenderer.Length >= i)
+				if (starsSpriteRenderer.Length > i)
 				{
 					starsSpriteRenderer[i].sprite = starActivated;
 				}

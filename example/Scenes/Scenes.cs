@@ -13,6 +13,7 @@ public static partial class Scenes
 		UnityHost.RegisterScene("CustomMaps", BuildCustomMaps);
 		UnityHost.RegisterScene("SkinSelect", BuildSkinSelect);
 		UnityHost.RegisterScene("Story", BuildStory);
+		UnityHost.RegisterScene("Intro", BuildIntro);
 	}
 
 	// A named child of a parent (or a root object).

@@ -7,8 +7,6 @@ namespace InControl
 {
 	public class InputDevice
 	{
-		public static readonly InputDevice Null = new InputDevice("None", "", false);
-
 		static readonly int controlCount = Enum.GetValues(typeof(InputControlType)).Length;
 		static readonly InputControlType[] buttons =
 		{
@@ -17,6 +15,8 @@ namespace InControl
 			InputControlType.LeftStickButton, InputControlType.RightStickButton, InputControlType.Back, InputControlType.Start,
 			InputControlType.Select, InputControlType.System, InputControlType.Options, InputControlType.Pause, InputControlType.Menu
 		};
+
+		public static readonly InputDevice Null = new InputDevice("None", "", false);
 
 		readonly InputControl[] controls = new InputControl[controlCount];
 		internal readonly CustomInputDeviceProfile profile;
