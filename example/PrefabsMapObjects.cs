@@ -16,7 +16,7 @@ public static partial class Prefabs
 			Body(go, "Bullet", "EnemyBullet", false);
 			go.AddComponent<BoxCollider2D>().isTrigger = true;
 			go.AddComponent<CCSpear>();
-			go.AddComponent<CCBullet>().damage = 0;
+			go.AddComponent<CCBullet>().damage = 0; // it hurts players through CCDamagePlayer
 			go.AddComponent<CCDamagePlayer>();
 			go.AddComponent<CCStickAndRemoveOnTriggerGround>();
 		});
@@ -35,7 +35,7 @@ public static partial class Prefabs
 
 		// Bosses and creatures.
 		UnityHost.CreatePrefab("PterodactylBoss", go => {
-			Body(go, "Boss", "Enemy", false).gravityScale = 0f;
+			Body(go, "Untagged", "Enemy", false).gravityScale = 0f;
 			go.AddComponent<BoxCollider2D>().size = new Vector2(3f, 2f);
 			CCPterodactylBoss boss = go.AddComponent<CCPterodactylBoss>();
 			boss.skeletonAnimation = Skeleton(Scenes.Child(go, "Spine"), null, "Fly");
@@ -81,14 +81,12 @@ public static partial class Prefabs
 		UnityHost.CreatePrefab("StompTrap", go => {
 			Art(go);
 			Body(go, "Untagged", "Enemy", false);
-			go.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+			Box(go, 2f, 2f, false);
 			CCStompTrap trap = go.AddComponent<CCStompTrap>();
 			trap.whatIsPlayer = LayerMask.GetMask("PlayerHittable", "PlayerNotHittable");
 			trap.raycastStartPoints = new[] { new Vector2(-0.3f, 0f), new Vector2(0.3f, 0f) };
 			trap.viewshedRaycasts = new[] { new Vector2(0f, -8f), new Vector2(0f, -8f) };
-			GameObject damage = Child(go, "Damage", new Vector2(0f, -1f)).gameObject;
-			damage.AddComponent<BoxCollider2D>().isTrigger = true;
-			damage.AddComponent<CCDamagePlayer>();
+			Box(Child(go, "Damage", Vector2.zero).gameObject, 2f, 0.3f, true).gameObject.AddComponent<CCDamagePlayer>();
 		});
 		GameObject stones = UnityHost.CreatePrefab("StoneCageTrapStones", StonePack);
 		UnityHost.CreatePrefab("StoneCageTrap", go => {
@@ -104,7 +102,7 @@ public static partial class Prefabs
 		});
 		UnityHost.CreatePrefab("CrumblingPlatform", go => {
 			go.layer = LayerMask.NameToLayer("Ground");
-			go.AddComponent<BoxCollider2D>().size = new Vector2(2f, 0.5f);
+			Box(go, 2f, 0.5f, false);
 			CCPlatform platform = go.AddComponent<CCPlatform>();
 			platform.graphicsObject = Scenes.Child(go, "Graphics");
 			Art(platform.graphicsObject);
@@ -168,7 +166,7 @@ public static partial class Prefabs
 		UnityHost.CreatePrefab("MovablePlatform", go => {
 			Art(go);
 			Body(go, "Untagged", "Ground", true);
-			go.AddComponent<BoxCollider2D>().size = new Vector2(3f, 0.5f);
+			Box(go, 3f, 0.5f, false);
 			go.AddComponent<CCMovablePlatform>();
 		});
 		UnityHost.CreatePrefab("MovableCamera", go => go.AddComponent<CCMovableCamera>());

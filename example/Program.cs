@@ -30,6 +30,7 @@ public static class Program
 		string platform = Environment.GetEnvironmentVariable("OBDAVIA_PLATFORM");
 		if (platform != null) UnityHost.SetPlatform(Enum.Parse<RuntimePlatform>(platform, true));
 		RemoteBrain.NetworkPort.MulticastAddress = "127.0.0.1";
+		GooglePlayDownloader.ExpansionFilePath = Path.Combine(data, "obb");
 		Prefabs.Register();
 		Scenes.Register();
 	}

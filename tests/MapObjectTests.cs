@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
-using Spine;
 
 // Issue 7: the map objects (enemies, bosses and creatures, traps, switches, moving things and the camera), each placed
 // by a map of the test's own and played in the example's Game scene through the frame loop.
@@ -12,18 +11,19 @@ public class MapObjectTests : IDisposable
 {
 	StringWriter log = new StringWriter();
 	TextWriter console = Console.Out;
+	string folder = Path.Combine(Path.GetTempPath(), "obdavia-g3-" + Guid.NewGuid().ToString("N"));
 
 	public void Dispose()
 	{
 		Console.SetOut(console);
 		UnityHost.Reset();
+		if (Directory.Exists(folder)) Directory.Delete(folder, true);
 	}
 
 	// A 30x12 map with ground under row 10 (world y -10) and the given objects, played in the Game scene until
 	// the player has spawned. Objects: "name|type|x|y|w|h|prop=value;..." in tiles (x, y: the object's top left).
 	CCGameManager Play(params string[] objects)
 	{
-		string folder = Path.Combine(Path.GetTempPath(), "obdavia-g3-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(folder, "maps", "story"));
 		Directory.CreateDirectory(Path.Combine(folder, "maps", "tilesets"));
 		StringBuilder map = new StringBuilder("<?xml version=\"1.0\"?>\n<map width=\"30\" height=\"12\" tilewidth=\"64\" tileheight=\"64\">"
@@ -38,7 +38,7 @@ public class MapObjectTests : IDisposable
 		{
 			string[] f = o.Split('|');
 			map.AppendFormat("<object name=\"{0}\" type=\"{1}\" x=\"{2}\" y=\"{3}\" width=\"{4}\" height=\"{5}\"><properties>", f[0], f[1],
-				float.Parse(f[2]) * 64, float.Parse(f[3]) * 64, float.Parse(f[4]) * 64, float.Parse(f[5]) * 64);
+				Pixels(f[2]), Pixels(f[3]), Pixels(f[4]), Pixels(f[5]));
 			foreach (string p in f.Length > 6 ? f[6].Split(';', StringSplitOptions.RemoveEmptyEntries) : new string[0])
 				map.AppendFormat("<property name=\"{0}\" value=\"{1}\"/>", p.Split('=')[0], p.Split('=')[1]);
 			map.Append("</properties></object>");
@@ -51,11 +51,11 @@ public class MapObjectTests : IDisposable
 		Console.SetOut(log);
 		CCStateMachine.getInstance().map = new CCLevelData("g3.tmx", folder.Replace('\\', '/') + "/maps/story/", true);
 		Application.LoadLevel("Game");
-		UnityHost.Step(40);
-		GameHarness.Run("click ResumeButton", "frames 40");
-		if (CCGameManager.GetInstance().paused) { CCGameManager.GetInstance().Resume(); UnityHost.Step(10); }
+		GameHarness.Run("frames 60", "click ResumeButton", "frames 60");
 		return CCGameManager.GetInstance();
 	}
+
+	static int Pixels(string tiles) { return (int)(float.Parse(tiles, System.Globalization.CultureInfo.InvariantCulture) * 64); }
 
 	static string Repo([System.Runtime.CompilerServices.CallerFilePath] string file = "") { return Path.GetDirectoryName(Path.GetDirectoryName(file)); }
 
@@ -65,13 +65,32 @@ public class MapObjectTests : IDisposable
 		return go != null ? go.GetComponent<T>() : null;
 	}
 
-	// Job 1: enemies see, chase and shoot at the player; the player's bullets take their lives; a dead enemy counts as
+	// The start of every job: each map-object type a map names is built from its prefab, set up from its properties
+	// and runs in the frame loop without errors.
+	[Fact]
+	public void EveryMapObjectTypeLoadsFromAMap()
+	{
+		string[] types = { "Enemy", "EnemyRunner", "EnemyGuard", "EnemyFlying", "EnemyJumping", "PterodactylBoss", "DinoRunner", "DinoNest",
+			"Trigger", "ShootingTrap", "Spear", "StompTrap", "StoneCageTrap", "CrumblingPlatform", "OneWayPlatform", "Trampoline", "Teleport",
+			"HangingObject", "Box", "SpawnPoint", "Switch", "SwitchPirates", "SwitchFuture", "Target", "MovablePlatform", "MovableCamera",
+			"CameraEffect", "SoundEffect", "ParticleSpawner", "Tutorial" };
+		Play(types.Select((t, i) => "O" + i + "|" + t + "|" + (2 + i * 0.75f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "|9|1|1|" + (t == "SpawnPoint" ? "spawnObject=Enemy" : t == "Teleport" ? "target=O23"
+			: t == "SoundEffect" ? "sound=Thunder" : t == "CameraEffect" ? "effect=shake" : "")).ToArray());
+		UnityHost.Step(100);
+		for (int i = 0; i < types.Length; i++)
+			Assert.True(GameObject.Find("O" + i) != null, types[i]);
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.DoesNotContain("!ERROR!", log.ToString());
+	}
+
+	// Job 1: enemies turn at a wall and a ledge, see, chase and shoot at the player; the player's bullets take their lives; a dead enemy counts as
 	// the player's kill and drops its coins; a guard looks about; a flyer and a jumper move on their own.
 	[Fact]
 	public void EnemiesPatrolSpotAttackAndDieOfThePlayersBullets()
 	{
 		CCGameManager manager = Play("Runner|EnemyRunner|11|9|1|1|lives=2;facingRight=false", "Shooter|Enemy|6|9|1|1|facingRight=false",
-			"Guard|EnemyGuard|22|9|1|1", "Flyer|EnemyFlying|16|3|1|1|distance=3,1;speed=4,2", "Jumper|EnemyJumping|26|6|1|1|amplitude=2;speed=2,2");
+			"Guard|EnemyGuard|22|9|1|1", "Flyer|EnemyFlying|16|3|1|1|distance=3,1;speed=4,2", "Jumper|EnemyJumping|26|6|1|1|amplitude=2;speed=2,2;minDistance=-2;maxDistance=2",
+			"Walker|Enemy|16|9|1|1", "Wall|Box|17|9|1|1", "Ledge|MovablePlatform|20|5|3|1", "Edge|Enemy|22.25|4.5|1|1");
 		CCEnemy runner = Find<CCEnemy>("Runner"), guard = Find<CCEnemy>("Guard");
 		Vector3 jumperStart = GameObject.Find("Jumper").transform.position;
 		UnityHost.Step(60);
@@ -82,6 +101,7 @@ public class MapObjectTests : IDisposable
 		Assert.Equal(LayerMask.NameToLayer("EnemyBullet"), GameObject.Find("EnemyBullet").layer);
 		Assert.NotEqual(Vector2.zero, Find<Rigidbody2D>("Flyer").velocity);
 		Assert.NotEqual(jumperStart, GameObject.Find("Jumper").transform.position);
+		Assert.False(Find<CCEnemy>("Walker").IsFacingRight() || Find<CCEnemy>("Edge").IsFacingRight());
 		Assert.True(guard.IsFacingRight());
 		UnityHost.Step(150);
 		Assert.False(guard.IsFacingRight());
@@ -100,7 +120,7 @@ public class MapObjectTests : IDisposable
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
-	// Job 2: the pterodactyl boss shoots and flaps, flashes and loses lives when hit, and is gone at none; a trigger
+	// Job 2: the pterodactyl boss shoots and flaps, knocks back a player it touches, flashes and loses lives when hit, and is gone at none; a trigger
 	// the player walks into wakes the dino runner (scream, metal skin, run along its target) and kills the dino nest.
 	[Fact]
 	public void BossFightsAndDiesCreaturesWakeWhenTriggered()
@@ -111,19 +131,24 @@ public class MapObjectTests : IDisposable
 		UnityHost.Step(100);
 		Assert.Contains(GameObject.FindObjectsOfType<CCBullet>(), b => b.name == "EnemyBullet" && (b.transform.position - boss.transform.position).magnitude < 0.1f);
 		Assert.NotNull(GameObject.Find("BossWingFlap-Pool"));
+		CCPlayer player = manager.GetFirstPlayer();
+		float speed = player.GetComponent<Rigidbody2D>().velocity.x;
+		boss.SendMessage("OnCollisionEnter2D", new Collision2D(player.GetComponent<BoxCollider2D>(), Vector2.zero, new ContactPoint2D(player.transform.position, Vector2.right)));
+		Assert.Equal(3, manager.statsManager.GetPlayerTakenDamage());
+		Assert.True(player.GetComponent<Rigidbody2D>().velocity.x < speed);
 
-		for (int hit = 0; hit < 30 && boss.activeSelf; hit++)
+		int hit = 0;
+		for (; hit < 40 && boss.activeSelf; hit++)
 		{
-			GameHarness.Run("key Q", "frames 20");
+			GameHarness.Run("key Q");
 			GameObject.Find("Bullet").SendMessage("OnCollisionEnter2D", new Collision2D(boss.GetComponent<BoxCollider2D>(), Vector2.zero));
 			UnityHost.Step(5);
 			if (hit == 0) Assert.True(!boss.GetComponent<BoxCollider2D>().enabled && boss.GetComponentInChildren<SkeletonAnimation>().skeleton.a < 1f);
-			UnityHost.Step(130);
+			UnityHost.Step(108);
 		}
-		Assert.False(boss.activeSelf);
+		Assert.Equal((30, false), (hit, boss.activeSelf));
 		Assert.NotNull(GameObject.Find("BossDeathParticle-Pool"));
 
-		CCPlayer player = manager.GetFirstPlayer();
 		GameObject.Find("Wake").SendMessage("OnTriggerEnter2D", player.GetComponent<BoxCollider2D>());
 		SkeletonAnimation dino = GameObject.Find("Dino").GetComponentInChildren<SkeletonAnimation>();
 		UnityHost.Step(2);

@@ -91,9 +91,9 @@ public class SocialTests : IDisposable
 	public void AndroidIntroAsksForTheExpansionFileThenPlaysTheMovieAndGoesToTheStartMenu()
 	{
 		string obbFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "obdavia-obb-" + Guid.NewGuid().ToString("N"))).FullName;
-		GooglePlayDownloader.ExpansionFilePath = obbFolder;
 		int fetches = GooglePlayDownloader.fetchRequests;
 		Start("Intro");
+		GooglePlayDownloader.ExpansionFilePath = obbFolder;
 		UnityHost.Step(120);
 		Assert.Equal("Intro", Application.loadedLevelName);
 		Assert.Equal(fetches + 1, GooglePlayDownloader.fetchRequests);
