@@ -110,6 +110,19 @@ public class GameGuiTests : IDisposable
 	}
 
 	[Fact]
+	public void AKeyReboundInThePauseOverlayMovesThePlayerAtOnce()
+	{
+		Play(CCLevelManagerData.GetLevelById(101));
+		GameHarness.Run("click ResumeButton", "frames 100", "key Escape", "frames 40", "key Alpha2", "key Alpha2", "key Alpha2", "frames 10");
+		GameObject.Find("KeyboardBindings").GetComponentsInChildren<CCShowKeyBinding>().Single(r => r.descriptionLabel.text == "Jump [Submit]").SendMessage("OnClick");
+		GameHarness.Run("frames 2", "key J", "key Escape", "frames 40");
+		Rigidbody2D body = Game.GetFirstPlayer().GetComponent<Rigidbody2D>();
+		body.velocity = Vector2.zero;
+		GameHarness.Run("key J");
+		Assert.True(body.velocity.y > 0f);
+	}
+
+	[Fact]
 	public void MissionOverlayShowsEachMissionsTextProgressAndState()
 	{
 		Play("normal", "Coin1", "Coin2", "Trigger");

@@ -35,6 +35,7 @@ public static partial class Scenes
 		manager.playerSpinePrefab = Resources.Load<GameObject>("PlayerSpine");
 		manager.infoOverlay = GameObject.Find("MissionOverlay").GetComponent<CCInfoOverlay>();
 		manager.guiCamera = GameObject.Find("GUICamera").GetComponent<Camera>();
+		foreach (CCKeyBindingOverview overview in manager.infoOverlay.GetComponentsInChildren<CCKeyBindingOverview>(true)) overview.gameManager = manager;
 		manager.parallax = new[] { Resources.Load<GameObject>("Stoneage01") };
 
 		GameObject cameraGo = new GameObject("GameCamera");
