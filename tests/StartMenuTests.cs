@@ -50,7 +50,7 @@ public class StartMenuTests : IDisposable
 			GameHarness.Run("click " + panel[2], "frames 30");
 			Assert.True(Shown("MainMenu"));
 		}
-		GameHarness.Run("click Facebook", "click Twitter", "click Greenlight", "click Exit", "click Settings", "frames 30", "click WorkshopHelp");
+		GameHarness.Run("click Facebook", "click Twitter", "click Greenlight", "click Exit", "click Workshop", "frames 30", "click WorkshopHelp");
 		Assert.Equal(new[] { "OpenURL https://www.facebook.com/ExampleGameApp", "OpenURL https://twitter.com/examplegameapp",
 			"OpenURL http://steamcommunity.com/sharedfiles/filedetails/?id=000000000", "Application.Quit", "OpenURL http://workshop.game.example/" },
 			log.Where(line => line.StartsWith("OpenURL") || line == "Application.Quit"));

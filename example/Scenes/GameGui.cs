@@ -170,13 +170,16 @@ public static partial class Scenes
 	{
 		GameObject go = Child(parent, name);
 		go.AddComponent<Animator>();
+		OverlayClipCurves curves = go.AddComponent<OverlayClipCurves>();
 		CCInfoOverlay overlay = go.AddComponent<CCInfoOverlay>();
 		buttons = Child(go, "Buttons");
+		buttons.SetActive(false);
 		overlay.forgroundButtonGrid = buttons.AddComponent<UIGrid>();
 		Animator.HostRegisterEvents(go, "Open", GuiEvent("BeforeOpeningOverlay", 0f), GuiEvent("PlayPaperSound", 0.1f), GuiEvent("AfterOpeningOverlay", 0.5f));
 		Animator.HostRegisterEvents(go, "Close", GuiEvent("BeforeClosingOverlay", 0f), GuiEvent("PlayPaperSound", 0.1f), GuiEvent("AfterClosingOverlay", 0.5f));
 
 		GameObject managerGo = Child(go, "Tabs");
+		curves.shown = new[] { buttons, managerGo };
 		CCInfoTabManager manager = managerGo.AddComponent<CCInfoTabManager>();
 		manager.infoOverlay = overlay;
 		manager.tabItemGrid = Child(managerGo, "TabItems").AddComponent<UIGrid>();
