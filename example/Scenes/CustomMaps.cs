@@ -8,12 +8,7 @@ public static partial class Scenes
 	{
 		TransitionManager transition = AddTransitionManager();
 		AddInControl();
-		GameObject root = new GameObject("UI Root");
-		root.AddComponent<UIRoot>();
-		GameObject cam = Child(root, "Camera");
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		cam.AddComponent<CustomInputCamera>();
+		GameObject root = AddUiRoot("Camera").transform.parent.gameObject;
 		MapList(root, "CustomMaps", CCMapType.CUSTOM, "CustomMapItem");
 		MapList(root, "VersusMaps", CCMapType.VERSUS, "StoryMapItem");
 		MapList(root, "DefaultMaps", CCMapType.DEFAULT, "StoryMapItem");

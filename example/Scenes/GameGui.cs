@@ -8,12 +8,8 @@ public static partial class Scenes
 	// The Game scene's GUI: the GUI manager, HUD and overlays.
 	static void BuildGameGui()
 	{
-		GameObject root = new GameObject("UI Root");
-		root.AddComponent<UIRoot>();
-		GameObject cam = Child(root, "GUICamera");
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		cam.AddComponent<CustomInputCamera>();
+		GameObject cam = AddUiRoot("GUICamera");
+		GameObject root = cam.transform.parent.gameObject;
 
 		GameObject guiGo = Child(root, "_GUI_MANAGER");
 		guiGo.tag = "_GUI_MANAGER";

@@ -32,6 +32,18 @@ public static partial class Scenes
 		return go.AddComponent<T>();
 	}
 
+	// "UI Root" with its GUI camera (NGUI's UICamera and the game's CustomInputCamera); returns the camera.
+	public static GameObject AddUiRoot(string cameraName)
+	{
+		GameObject root = new GameObject("UI Root");
+		root.AddComponent<UIRoot>();
+		GameObject cam = Child(root, cameraName);
+		cam.AddComponent<Camera>();
+		cam.AddComponent<UICamera>();
+		cam.AddComponent<CustomInputCamera>();
+		return cam;
+	}
+
 	// _TRANSITION_MANAGER: fade-in on load, fade-out before the next scene (TransitionManager).
 	public static TransitionManager AddTransitionManager()
 	{

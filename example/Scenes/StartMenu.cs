@@ -9,12 +9,10 @@ public static partial class Scenes
 	{
 		TransitionManager transition = AddTransitionManager();
 		AddInControl();
-		GameObject root = new GameObject("UI Root");
-		root.AddComponent<UIRoot>();
-		GameObject cam = Child(root, "Camera");
-		cam.AddComponent<Camera>();
-		UICamera uiCamera = cam.AddComponent<UICamera>();
-		CustomInputCamera inputCamera = cam.AddComponent<CustomInputCamera>();
+		GameObject cam = AddUiRoot("Camera");
+		GameObject root = cam.transform.parent.gameObject;
+		UICamera uiCamera = cam.GetComponent<UICamera>();
+		CustomInputCamera inputCamera = cam.GetComponent<CustomInputCamera>();
 		cam.AddComponent<CCFramerateFix>();
 		cam.AddComponent<CCScreenSetup>();
 		if (Application.platform == RuntimePlatform.Android) cam.AddComponent<ExitOnBack>();
