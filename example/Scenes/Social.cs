@@ -70,11 +70,7 @@ public static partial class Scenes
 			return;
 		}
 		intro.SetActive(false);
-		CCMovieAudioController movie = intro.AddComponent<CCMovieAudioController>();
-		movie._AudioSource = intro.GetComponent<AudioSource>();
-		movie._MovieTexture = intro.AddComponent<MobileMovieTexture>();
-		movie._PlaneMeshRenderer = intro.AddComponent<MeshRenderer>();
-		movie._LoadingSprite = Child(intro, "Loading").AddComponent<SpriteRenderer>();
+		AddMovie(intro, intro.GetComponent<AudioSource>());
 		intro.SetActive(true);
 	}
 }

@@ -11,12 +11,18 @@ public static partial class Scenes
 		AddInControl();
 		GameObject story = new GameObject("StoryMovie");
 		story.SetActive(false);
-		CCMovieAudioController movie = story.AddComponent<CCMovieAudioController>();
-		movie._AudioSource = story.AddComponent<AudioSource>();
-		movie._MovieTexture = story.AddComponent<MobileMovieTexture>();
-		movie._PlaneMeshRenderer = story.AddComponent<MeshRenderer>();
-		movie._LoadingSprite = Child(story, "Loading").AddComponent<SpriteRenderer>();
-		movie._LoadSceneOnFinish = "WorldSelect";
+		AddMovie(story, story.AddComponent<AudioSource>())._LoadSceneOnFinish = "WorldSelect";
 		story.SetActive(true);
+	}
+
+	// A movie on a plane with its sound and loading sprite, played by CCMovieAudioController (the object is inactive).
+	static CCMovieAudioController AddMovie(GameObject go, AudioSource sound)
+	{
+		CCMovieAudioController movie = go.AddComponent<CCMovieAudioController>();
+		movie._AudioSource = sound;
+		movie._MovieTexture = go.AddComponent<MobileMovieTexture>();
+		movie._PlaneMeshRenderer = go.AddComponent<MeshRenderer>();
+		movie._LoadingSprite = Child(go, "Loading").AddComponent<SpriteRenderer>();
+		return movie;
 	}
 }
