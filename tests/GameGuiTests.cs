@@ -19,7 +19,7 @@ public class GameGuiTests : IDisposable
 	public GameGuiTests()
 	{
 		// A new run: the saved data that CCDataManager holds for the process starts empty.
-		typeof(CCDataManager).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Dictionary<string, string>());
+		GameHarness.SetSavedData();
 		Directory.CreateDirectory(folder);
 		// The paths are set before the levels are first read (CCFilePath keeps the first ones).
 		Environment.SetEnvironmentVariable("OBDAVIA_DATA", Path.Combine(folder, "data"));

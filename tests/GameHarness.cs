@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 // Starts the program as example/ does, on a data folder of the test's own, and plays the user through its commands.
@@ -15,6 +17,12 @@ public static class GameHarness
 		Application.LoadLevel(scene);
 		UnityHost.Step(5);
 		return dataFolder;
+	}
+
+	// CCDataManager's saved data as a new process holds it (its static constructor does not run again in one process).
+	public static void SetSavedData(Dictionary<string, string> saved = null)
+	{
+		typeof(CCDataManager).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, saved ?? new Dictionary<string, string>());
 	}
 
 	public static void Run(params string[] commands)

@@ -25,7 +25,7 @@ public class GameWorldTests : IDisposable
 		Program.Setup();
 		// The saved data as a new process reads it (a type initializer does not run again when invoked).
 		Dictionary<string, string> saved = JSONObject.Create(PlayerPrefs.GetString("DataJson")).ToDictionary();
-		typeof(CCDataManager).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, saved ?? new Dictionary<string, string>());
+		GameHarness.SetSavedData(saved);
 		CCLevelManagerData.UpdateMissions();
 		CCLevelManagerData.UpdateDiamonds();
 		CCStateMachine.getInstance().map = level();

@@ -26,7 +26,7 @@ public class SocialTests : IDisposable
 
 	static void ResetStatics()
 	{
-		typeof(CCDataManager).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Dictionary<string, string>());
+		GameHarness.SetSavedData();
 		AndroidInAppPurchaseManager.Instance.inventory = new AndroidInventory();
 		GooglePlayDownloader.ExpansionFilePath = null;
 		GooglePlayManager play = GooglePlayManager.Instance;

@@ -15,7 +15,7 @@ public class StartMenuTests : IDisposable
 	public StartMenuTests()
 	{
 		// A new run: the saved data that CCDataManager holds for the process starts empty.
-		typeof(CCDataManager).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Dictionary<string, string>());
+		GameHarness.SetSavedData();
 	}
 
 	public void Dispose() { UnityHost.Reset(); }

@@ -25,7 +25,7 @@ public class WorldMapTests : IDisposable
 		string folder = Path.Combine(Path.GetTempPath(), "obdavia-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("OBDAVIA_DATA", folder);
 		Program.Setup();
-		typeof(CCDataManager).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Dictionary<string, string>());
+		GameHarness.SetSavedData();
 		CCLevelManagerData.UpdateMissions();
 		CCLevelManagerData.UpdateDiamonds();
 		Application.LoadLevel(scene);
