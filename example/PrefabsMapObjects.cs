@@ -16,8 +16,8 @@ public static partial class Prefabs
 			Body(go, "Bullet", "EnemyBullet", false);
 			go.AddComponent<BoxCollider2D>().isTrigger = true;
 			go.AddComponent<CCSpear>();
+			go.AddComponent<CCDamagePlayer>(); // before the bullet: its hit lands before the bullet's Hit(0) makes the player not hittable
 			go.AddComponent<CCBullet>().damage = 0; // it hurts players through CCDamagePlayer
-			go.AddComponent<CCDamagePlayer>();
 			go.AddComponent<CCStickAndRemoveOnTriggerGround>();
 		});
 
@@ -149,6 +149,10 @@ public static partial class Prefabs
 			CCBox box = go.AddComponent<CCBox>();
 			box.destroySFX = Clip("BoxBreak");
 			box.destroyParticleEffect = Particle("BoxBreakParticle");
+		});
+		UnityHost.CreatePrefab("Finish", go => {
+			Box(go, 1f, 2f, true);
+			go.AddComponent<CCFinish>();
 		});
 		UnityHost.CreatePrefab("SpawnPoint", go => {
 			CCSpawnPoint point = go.AddComponent<CCSpawnPoint>();

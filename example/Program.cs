@@ -19,7 +19,10 @@ public static class Program
 		return 0;
 	}
 
-	// Paths, the platform ($OBDAVIA_PLATFORM, e.g. Android), the RemoteBrain address kept on this machine, the scenes, the prefabs and the animation events.
+	// The custom map list's URL ($OBDAVIA_MAPS_URL); unset, the list shows the custom maps folder.
+	public static string MapsUrl;
+
+	// Paths, the platform ($OBDAVIA_PLATFORM, e.g. Android), the maps URL, the RemoteBrain address kept on this machine, the scenes, the prefabs and the animation events.
 	public static void Setup()
 	{
 		string root = FindRoot(AppContext.BaseDirectory) ?? FindRoot(Directory.GetCurrentDirectory());
@@ -29,6 +32,7 @@ public static class Program
 		UnityHost.SetPaths(Path.Combine(root ?? ".", "002_OBDAVIA", "StreamingAssets"), data);
 		string platform = Environment.GetEnvironmentVariable("OBDAVIA_PLATFORM");
 		if (platform != null) UnityHost.SetPlatform(Enum.Parse<RuntimePlatform>(platform, true));
+		MapsUrl = Environment.GetEnvironmentVariable("OBDAVIA_MAPS_URL");
 		RemoteBrain.NetworkPort.MulticastAddress = "127.0.0.1";
 		GooglePlayDownloader.ExpansionFilePath = Path.Combine(data, "obb");
 		Prefabs.Register();

@@ -175,13 +175,12 @@ public class GameGuiTests : IDisposable
 	[Fact]
 	public void FinishSavesCountsUpLightsStarsAndDiamondThenStartsTheNextLevel()
 	{
-		CCLevelData level = Play("normal", "Coin1", "Diamond");
+		CCLevelData level = Play("normal", "Coin1", "Diamond", "Finish");
 		GameHarness.Run("click ResumeButton", "frames 100");
 		Touch("Coin1");
 		Touch("Diamond");
 		GameHarness.Run("frames 100");
-		// The level's goal sends Finish to the game manager (nothing in the game's code calls it in story play).
-		GameObject.Find("_GAME_MANAGER").SendMessage("Finish");
+		Touch("Finish");
 		GameHarness.Run("frames 5");
 		string hash = level.GetHash();
 		Assert.True(CCDataManager.LoadMapCompleted(hash));

@@ -1,12 +1,41 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
 using UnityEngine;
 
 // Starts the program as example/ does, on a data folder of the test's own, and plays the user through its commands.
 public static class GameHarness
 {
+	// The scenes' RemoteBrain servers listen on a port of the tests' own, found free on 127.0.0.1.
+	[ModuleInitializer]
+	internal static void UseAFreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		RemoteBrain.NetworkPort.RemoteBrainPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+	}
+
+	// The log lines as the program prints them (the scene's RemoteBrain server holds the log callback).
+	public static List<string> CaptureLog()
+	{
+		LogLines lines = new LogLines();
+		Console.SetOut(lines);
+		return lines.Lines;
+	}
+
+	sealed class LogLines : TextWriter
+	{
+		public readonly List<string> Lines = new List<string>();
+		public override Encoding Encoding { get { return Encoding.UTF8; } }
+		public override void WriteLine(string value) { Lines.Add(value); }
+	}
+
 	public static string Start(string scene = "StartMenu", string dataFolder = null)
 	{
 		UnityHost.Reset();

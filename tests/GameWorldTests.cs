@@ -13,7 +13,7 @@ public class GameWorldTests : IDisposable
 {
 	public void Dispose() { UnityHost.Reset(); }
 
-	static readonly List<string> log = new List<string>();
+	static List<string> log = new List<string>();
 
 	// A fresh run of the program on a data folder that goes into the Game scene with the given level as
 	// CCStateMachine's map (as the world map sets it).
@@ -29,8 +29,7 @@ public class GameWorldTests : IDisposable
 		CCLevelManagerData.UpdateMissions();
 		CCLevelManagerData.UpdateDiamonds();
 		CCStateMachine.getInstance().map = level();
-		log.Clear();
-		Application.RegisterLogCallback((text, stack, type) => log.Add(text));
+		log = GameHarness.CaptureLog();
 		Application.LoadLevel("Game");
 		UnityHost.Step(frames);
 		return CCGameManager.GetInstance();

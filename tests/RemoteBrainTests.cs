@@ -96,12 +96,12 @@ public class RemoteBrainTests : IDisposable
 		cube.GetComponent<Renderer>().sharedMaterial.SetFloat("_Glow", 0.25f);
 		using (RemoteClient client = RemoteClient.Connected(port))
 		{
-			Assert.True(client.RunUntil(() => client.Of<NetAddMaterialMessage>().Any()));
+			Assert.True(client.RunUntil(() => client.Of<NetAddMaterialMessage>().Any(m => m.MaterialName.StartsWith("CubeMaterial"))));
 			Material material = cube.GetComponent<Renderer>().sharedMaterial;
-			int materialId = client.Of<NetAddMaterialMessage>().Single().InstanceID;
+			int materialId = client.Of<NetAddMaterialMessage>().Single(m => m.MaterialName.StartsWith("CubeMaterial")).InstanceID;
 			client.Send(new NetAddShaderParametersMessage("Custom/Tile", new[] { "_Glow", "_Color" }, new[] { ParameterType.Float, ParameterType.Color }));
 			Assert.True(client.RunUntil(() => client.Of<NetUpdateMaterialMessage>().Count(m => m.InstanceID == materialId) == 2));
-			Assert.Equal(0.25f, (float)client.Of<NetUpdateMaterialMessage>().Single(m => m.ParameterIndex == 0).Value);
+			Assert.Equal(0.25f, (float)client.Of<NetUpdateMaterialMessage>().Single(m => m.InstanceID == materialId && m.ParameterIndex == 0).Value);
 
 			client.Send(new NetUpdateMaterialMessage(materialId, 0, ParameterType.Float, 0.75f));
 			Assert.True(client.RunUntil(() => material.GetFloat("_Glow") == 0.75f));
@@ -127,11 +127,8 @@ public class RemoteBrainTests : IDisposable
 	[Fact]
 	public void GameTriggersRunFromTheClientAndComeBackRenamed()
 	{
-		GameObject sun = new GameObject("Sun");
-		sun.AddComponent<DayNightCycle>();
-		GameObject eye = new GameObject("Camera");
-		eye.AddComponent<CameraLock>();
-		UnityHost.Step();
+		GameObject sun = GameObject.Find("Sun");
+		GameObject eye = GameObject.Find("UI Root/Camera");
 		using (RemoteClient client = RemoteClient.Connected(port))
 		{
 			string[] expected = { "Disable Scene Synchronization", "Disable Remote Log", "Time of Day 1", "Unlock Camera" };
@@ -182,8 +179,6 @@ public class RemoteBrainTests : IDisposable
 	[Fact]
 	public void ConnectionIndicatorShowsTheHandshake()
 	{
-		new GameObject("Indicator").AddComponent<ConnectionIndicator>();
-		UnityHost.Step();
 		Assert.Contains("Disconnected", UnityHost.DrawnLabels());
 		using (RemoteClient client = RemoteClient.Connected(port))
 		{
@@ -193,20 +188,23 @@ public class RemoteBrainTests : IDisposable
 	}
 
 	[Fact]
-	public void DestroyingTheBehaviourFreesThePortAndKeepsTheLogWorking()
+	public void LoadingTheNextSceneFreesThePortAndItsOwnServerListensAgain()
 	{
-		GameObject server = GameObject.Find("RemoteBrain");
-		UnityEngine.Object.Destroy(server);
-		UnityHost.Step();
+		Application.LoadLevel("WorldMap");
 		Debug.Log("still logging");
 		TcpListener again = new TcpListener(IPAddress.Loopback, port);
 		again.Start();
 		again.Stop();
+		UnityHost.Step();
+		using (RemoteClient client = RemoteClient.Connected(port))
+			Assert.True(client.RunUntil(() => client.Of<NetAddGameObjectMessage>().Any(m => m.Name == "_WORLD_MAP_MANAGER")));
 	}
 
 	[Fact]
 	public void KeepAliveWhenIdleAndSilentClientIsDroppedThenNextClientGetsEverythingAgain()
 	{
+		Application.LoadLevel("CustomMaps"); // a scene at rest
+		UnityHost.Step();
 		new GameObject("Thing");
 		using (RemoteClient client = RemoteClient.Connected(port))
 		{

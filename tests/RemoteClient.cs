@@ -50,17 +50,10 @@ public sealed class RemoteClient : IDisposable
 
 	public void Dispose() { socket.Close(); }
 
-	// A scene with the server behaviour on it, on a port of the test's own; the announcement stays on this machine.
+	// The start menu as the program starts it, with its scene's server on the tests' own port; the announcement stays on this machine.
 	public static int StartServerScene()
 	{
-		UnityHost.Reset();
-		NetworkPort.MulticastAddress = "127.0.0.1";
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		NetworkPort.RemoteBrainPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		new GameObject("RemoteBrain").AddComponent<RemoteBrainBehaviour>();
-		UnityHost.Step();
+		GameHarness.Start();
 		return NetworkPort.RemoteBrainPort;
 	}
 

@@ -10,7 +10,7 @@ using Xunit;
 // Issue 8: the start menu, its overlays, settings and bindings, played through clicks, keys and frames.
 public class StartMenuTests : IDisposable
 {
-	readonly List<string> log = new List<string>();
+	List<string> log = new List<string>();
 
 	public StartMenuTests()
 	{
@@ -29,7 +29,7 @@ public class StartMenuTests : IDisposable
 			Application.LoadLevel("StartMenu");
 			UnityHost.Step(5);
 		}
-		Application.RegisterLogCallback((message, stack, type) => log.Add(type == LogType.Log ? message : type + ": " + message));
+		log = GameHarness.CaptureLog();
 		return dataFolder;
 	}
 

@@ -96,7 +96,6 @@ public class WorldMapTests : IDisposable
 	[Fact]
 	public void WorldSelectCountsCollectedAgainstTotalAndItsButtonsGoWhereTheySay()
 	{
-		List<string> log = new List<string>();
 		NewRun("StartMenu");
 		SaveProgress();
 		GameHarness.Run("click Play", "frames 100");
@@ -104,7 +103,7 @@ public class WorldMapTests : IDisposable
 		Assert.Equal("02/102", Text("StoneAgeMissions"));
 		Assert.Equal("2/102", Text("CollectedStars"));
 		Assert.Equal("1/34", Text("CollectedDiamonds"));
-		Application.RegisterLogCallback((text, trace, type) => log.Add(text));
+		List<string> log = GameHarness.CaptureLog();
 		GameHarness.Run("click SelectStory", "click SelectSkin", "frames 100");
 		Assert.Contains("OpenURL https://www.youtube.com/watch?v=Q9hyOWAPkLk", log);
 		Assert.Equal("SkinSelect", Application.loadedLevelName);
@@ -156,12 +155,8 @@ public class WorldMapTests : IDisposable
 		string downloaded = Path.Combine(CCFilePath.GetCustomMapDirectory(), name);
 		try
 		{
+			Environment.SetEnvironmentVariable("OBDAVIA_MAPS_URL", url + "list");
 			NewRun("CustomMaps");
-			CCCustomMapsController controller = GameObject.Find("CustomMaps").GetComponent<CCCustomMapsController>();
-			controller.URL = url + "list";
-			controller.loadMapsFromURL = true;
-			controller.gameObject.SetActive(false);
-			controller.gameObject.SetActive(true);
 			Until(() => Items("CustomMaps").Any(i => i.title.text == "Online"));
 			CCCustomMapItem item = Items("CustomMaps").Single(i => i.title.text == "Online");
 			Assert.Equal("web - " + name, item.subtitle.text);
@@ -172,16 +167,12 @@ public class WorldMapTests : IDisposable
 
 			listener.Stop();
 			NewRun("CustomMaps");
-			controller = GameObject.Find("CustomMaps").GetComponent<CCCustomMapsController>();
-			controller.URL = url + "list";
-			controller.loadMapsFromURL = true;
-			controller.gameObject.SetActive(false);
-			controller.gameObject.SetActive(true);
 			Until(() => GameObject.Find("UI Root/CustomMaps/LoadingPanel/LoadingFailLabel") != null);
 			Assert.Null(GameObject.Find("UI Root/CustomMaps/LoadingPanel/LoadingLabel"));
 		}
 		finally
 		{
+			Environment.SetEnvironmentVariable("OBDAVIA_MAPS_URL", null);
 			listener.Stop();
 			File.Delete(downloaded);
 		}
@@ -233,6 +224,19 @@ public class WorldMapTests : IDisposable
 			.GetComponentsInChildren<CCSkinItem>().Single(i => i._SkinData._Name == "Golden");
 		Assert.Equal("SkinLocked", golden.GetComponent<UI2DSprite>().sprite2D.name);
 		Assert.Equal("00/05", golden._Diamonds.text);
+	}
+
+	// Level 101, entered from the world map, is finished at its goal with its diamond; 102 is open on the world map.
+	[Fact]
+	public void AStoryLevelIsFinishedAtItsGoalAndTheNextLevelOpens()
+	{
+		NewRun("StartMenu");
+		GameHarness.Run("click Play", "frames 100", "key Return", "frames 250", "click ResumeButton", "frames 100",
+			"touch Diamond PlayerSpine-1", "touch Finish PlayerSpine-1", "frames 200",
+			"click FinishNextButton", "frames 200", "click MissionWorldMapButton", "frames 150");
+		Assert.Equal("WorldMap", Application.loadedLevelName);
+		Assert.Equal("DiamondActivated", Sprite("Level101/Diamond"));
+		Assert.Equal("MapActivated", Sprite("Level102"));
 	}
 
 	static IEnumerable<CCCustomMapItem> Items(string list)

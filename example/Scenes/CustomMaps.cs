@@ -29,6 +29,11 @@ public static partial class Scenes
 		controller.loadingLabel = GuiText(controller.loadingPanel.gameObject, "LoadingLabel", "Loading...");
 		controller.loadingFailLabel = GuiText(controller.loadingPanel.gameObject, "LoadingFailLabel", "Loading failed");
 		controller.customMapsPathLabel = GuiText(go, "PathLabel", "");
+		if (type == CCMapType.CUSTOM && Program.MapsUrl != null)
+		{
+			controller.URL = Program.MapsUrl;
+			controller.loadMapsFromURL = true;
+		}
 		go.SetActive(true);
 		return controller;
 	}

@@ -7,13 +7,25 @@ public static partial class Scenes
 {
 	public static void Register()
 	{
-		UnityHost.RegisterScene("StartMenu", BuildStartMenu);
-		UnityHost.RegisterScene("WorldMap", BuildWorldMap);
-		UnityHost.RegisterScene("Game", BuildGame);
-		UnityHost.RegisterScene("CustomMaps", BuildCustomMaps);
-		UnityHost.RegisterScene("SkinSelect", BuildSkinSelect);
-		UnityHost.RegisterScene("Story", BuildStory);
-		UnityHost.RegisterScene("Intro", BuildIntro);
+		Register("StartMenu", BuildStartMenu);
+		Register("WorldMap", BuildWorldMap);
+		Register("Game", BuildGame);
+		Register("CustomMaps", BuildCustomMaps);
+		Register("SkinSelect", BuildSkinSelect);
+		Register("Story", BuildStory);
+		Register("Intro", BuildIntro);
+	}
+
+	// Every scene holds the RemoteBrain server (listening while the scene lives) and its connection indicator.
+	static void Register(string name, System.Action build)
+	{
+		UnityHost.RegisterScene(name, () =>
+		{
+			GameObject remoteBrain = new GameObject("RemoteBrain");
+			remoteBrain.AddComponent<RemoteBrainBehaviour>();
+			remoteBrain.AddComponent<ConnectionIndicator>();
+			build();
+		});
 	}
 
 	// A named child of a parent (or a root object).

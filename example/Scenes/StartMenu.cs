@@ -14,6 +14,8 @@ public static partial class Scenes
 		UICamera uiCamera = cam.GetComponent<UICamera>();
 		CustomInputCamera inputCamera = cam.GetComponent<CustomInputCamera>();
 		cam.AddComponent<CCFramerateFix>();
+		cam.AddComponent<CameraLock>();
+		new GameObject("Sun").AddComponent<DayNightCycle>();
 		cam.AddComponent<CCScreenSetup>();
 		if (Application.platform == RuntimePlatform.Android) cam.AddComponent<ExitOnBack>();
 

@@ -68,6 +68,7 @@ namespace InControl
 			keysHeld = new bool[KeyInfo.All.Length];
 			keysHeldLast = new bool[KeyInfo.All.Length];
 			updatedFrame = listenedFrame = int.MinValue;
+			TouchManager.ControlsEnabled = false;
 		}
 
 		// Attaches a device for each named custom profile (InControlManager's list) that runs on this platform

@@ -1,5 +1,6 @@
-// Stand-in for InControl's touch controls and its SingletonMonoBehavior: plain components that keep their settings;
-// no touches are read and no touch device is made.
+// Stand-in for InControl's touch controls and its SingletonMonoBehavior: plain components that keep their settings.
+// While the touch manager is enabled with its controls on, a touch device named "Touch" is attached; no touches are
+// read: the host drives its controls.
 using System;
 using UnityEngine;
 
@@ -22,6 +23,20 @@ namespace InControl
 	public class TouchManager : SingletonMonoBehavior<TouchManager>
 	{
 		public static bool ControlsEnabled { get; set; }
+
+		InputDevice device;
+
+		void OnEnable()
+		{
+			if (!ControlsEnabled) return;
+			device = device ?? new InputDevice("Touch", "Touch");
+			InputManager.HostAttachDevice(device);
+		}
+
+		void OnDisable()
+		{
+			if (device != null) InputManager.HostDetachDevice(device);
+		}
 	}
 
 	[Serializable]

@@ -11,7 +11,7 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			Object asset;
-			return assets.TryGetValue(path, out asset) ? asset : null;
+			return path != null && assets.TryGetValue(path, out asset) ? asset : null;
 		}
 
 		public static Object Load(string path, Type systemTypeInstance)
