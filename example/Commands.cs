@@ -95,9 +95,10 @@ public static class Commands
 		return target;
 	}
 
-	// An attached device of that name (a pad attached with attach, or Touch), else reported.
+	// An attached device of that name (a pad attached with attach, or Touch: the touch device), else reported.
 	static InputDevice Pad(string name)
 	{
+		if (name == "Touch") name = "TouchDevice";
 		InputDevice device = InputManager.Devices.FirstOrDefault(d => d.Name == name);
 		if (device == null) Console.WriteLine("No device named " + name);
 		return device;

@@ -153,22 +153,37 @@ public class GameWorldTests : IDisposable
 	public void AKnownDeviceJoinsWithAButtonAndItsPlayerLeavesWhenItIsDetached()
 	{
 		CCGameManager manager = Play(() => Map("map101.tmx", Running));
-		InputDevice pad = new InputDevice("Pad", "PadMeta");
-		InputManager.HostAttachDevice(pad);
-		UnityHost.Step();
-		pad.HostSetControl(InputControlType.Action1, 1f);
-		UnityHost.Step(2);
-		pad.HostSetControl(InputControlType.Action1, 0f);
+		GameHarness.Run("attach Pad", "press Pad Action1");
 		Assert.Equal(new[] { "PlayerSpine-1", "PlayerSpine-2" }, manager.playerList.Select(p => p.name));
 		Assert.NotEqual(string.Empty, CCDataManager.LoadControllerForPlayer(1));
 
-		InputManager.HostDetachDevice(pad);
-		UnityHost.Step(25);
+		GameHarness.Run("detach Pad", "frames 24");
 		Assert.Equal(2, manager.playerList.Count);
-		UnityHost.Step(10);
+		GameHarness.Run("frames 10");
 		Assert.Single(manager.playerList);
 		Assert.NotEqual(string.Empty, CCDataManager.LoadControllerForPlayer(0));
 		Assert.Equal(string.Empty, CCDataManager.LoadControllerForPlayer(1));
+	}
+
+	[Fact]
+	public void AMapWithoutMusicStillStartsWithItsPlayer()
+	{
+		Assert.NotNull(Play(() => Map("map101.tmx", "time=120;skipMenu=true;startDelay=0")).GetFirstPlayer());
+	}
+
+	[Fact]
+	public void OnAndroidThePlayerSpawnsOnTheTouchDeviceAndItsButtonsTurnHim()
+	{
+		Environment.SetEnvironmentVariable("OBDAVIA_PLATFORM", "Android");
+		try
+		{
+			CCGameManager manager = Play(() => Map("map101.tmx", Running));
+			CCPlayer player = manager.GetFirstPlayer();
+			Assert.Equal("TouchDevice", player.inputDevice.Name);
+			GameHarness.Run("press Touch DPadLeft 3");
+			Assert.False(player.IsFacingRight());
+		}
+		finally { Environment.SetEnvironmentVariable("OBDAVIA_PLATFORM", null); }
 	}
 
 	[Fact]

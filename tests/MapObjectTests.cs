@@ -242,6 +242,11 @@ public class MapObjectTests : IDisposable
 		// Teleport: the player goes to its target.
 		GameObject.Find("Tele").SendMessage("OnTriggerEnter2D", playerBox);
 		Assert.Equal(GameObject.Find("TeleTo").transform.position, player.transform.position);
+
+		// A flying spear that meets the player hurts him by its damage.
+		float health = player.health;
+		GameHarness.Run("touch Spear " + player.name);
+		Assert.Equal(health - 3, player.health);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 

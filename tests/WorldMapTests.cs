@@ -84,9 +84,7 @@ public class WorldMapTests : IDisposable
 		NewRun("StartMenu");
 		SaveProgress();
 		GameHarness.Run("click Play", "frames 100");
-		GameObject.Find("Level102").SendMessage("OnMouseDown");
-		GameObject.Find("Level102").SendMessage("OnMouseUp");
-		UnityHost.Step(20);
+		GameHarness.Run("click Level102", "frames 18");
 		Assert.Equal("WorldMap", Application.loadedLevelName);
 		UnityHost.Step(150);
 		Assert.Equal("Game", Application.loadedLevelName);
@@ -235,8 +233,10 @@ public class WorldMapTests : IDisposable
 			"touch Diamond PlayerSpine-1", "touch Finish PlayerSpine-1", "frames 200",
 			"click FinishNextButton", "frames 200", "click MissionWorldMapButton", "frames 150");
 		Assert.Equal("WorldMap", Application.loadedLevelName);
-		Assert.Equal("DiamondActivated", Sprite("Level101/Diamond"));
-		Assert.Equal("MapActivated", Sprite("Level102"));
+		List<string> log = GameHarness.CaptureLog();
+		GameHarness.Run("print");
+		Assert.Contains("  _WORLD_MAP_MANAGER/Level101/Diamond [DiamondActivated]", log);
+		Assert.Contains("  _WORLD_MAP_MANAGER/Level102 [MapActivated]", log);
 	}
 
 	static IEnumerable<CCCustomMapItem> Items(string list)

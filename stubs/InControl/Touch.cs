@@ -1,5 +1,5 @@
 // Stand-in for InControl's touch controls and its SingletonMonoBehavior: plain components that keep their settings.
-// While the touch manager is enabled with its controls on, a touch device named "Touch" is attached; no touches are
+// While the touch manager is enabled with its controls on, a touch device named "TouchDevice" (the name the game looks for) is attached; no touches are
 // read: the host drives its controls.
 using System;
 using UnityEngine;
@@ -29,7 +29,7 @@ namespace InControl
 		void OnEnable()
 		{
 			if (!ControlsEnabled) return;
-			device = device ?? new InputDevice("Touch", "Touch");
+			device = device ?? new InputDevice("TouchDevice", "TouchDevice");
 			InputManager.HostAttachDevice(device);
 		}
 
