@@ -37,6 +37,7 @@ public static class Program
 		GooglePlayDownloader.ExpansionFilePath = Path.Combine(data, "obb");
 		Prefabs.Register();
 		Scenes.Register();
+		Scenes.DefineLeaderboards();
 	}
 
 	// The checkout's root: the folder above the program (or the current one) that holds the game's streaming assets.

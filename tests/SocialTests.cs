@@ -88,20 +88,16 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
-	public void AndroidIntroAsksForTheExpansionFileThenPlaysTheMovieAndGoesToTheStartMenu()
+	public void AndroidIntroPlaysItsSoundFetchesTheExpansionFileThenPlaysTheMovieAndGoesToTheStartMenu()
 	{
-		string obbFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "obdavia-obb-" + Guid.NewGuid().ToString("N"))).FullName;
-		int fetches = GooglePlayDownloader.fetchRequests;
-		Start("Intro");
-		GooglePlayDownloader.ExpansionFilePath = obbFolder;
-		UnityHost.Step(120);
-		Assert.Equal("Intro", Application.loadedLevelName);
-		Assert.Equal(fetches + 1, GooglePlayDownloader.fetchRequests);
-
-		File.WriteAllText(Path.Combine(obbFolder, GooglePlayDownloader.MainOBBFileName), "obb");
+		GameHarness.Start();
+		UnityHost.SetPlatform(RuntimePlatform.Android);
+		Application.LoadLevel("Intro");
+		UnityHost.Step();
+		Assert.True(GameObject.Find("Intro").GetComponent<AudioSource>().isPlaying);
 		UnityHost.Step(120);
 		Assert.Equal("StartMenu", Application.loadedLevelName);
-		Assert.Equal(fetches + 1, GooglePlayDownloader.fetchRequests);
+		Assert.True(File.Exists(Path.Combine(GooglePlayDownloader.ExpansionFilePath, GooglePlayDownloader.MainOBBFileName)));
 	}
 
 	[Fact]
@@ -111,8 +107,7 @@ public class SocialTests : IDisposable
 		MobileMovieTexture movie = GameObject.Find("Intro").GetComponent<MobileMovieTexture>();
 		Assert.True(movie.IsPlaying);
 		Assert.True(GameObject.Find("Intro").GetComponent<AudioSource>().isPlaying);
-		movie.HostFinish();
-		UnityHost.Step(120);
+		UnityHost.Step(3100);
 		Assert.Equal("StartMenu", Application.loadedLevelName);
 
 		Application.LoadLevel("Intro");
@@ -123,10 +118,20 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
-	public void LeaderboardTabShowsWorldRecordOwnScoreAndRankAndThreeFriends()
+	public void SkinSelectFromTheWorldMapOffersThePlayersSkins()
 	{
+		Start("WorldMap");
+		GameHarness.Run("click SelectSkin", "frames 150", "key DownArrow", "frames 20");
+		Assert.Equal(Prefabs.SkinNames.Length, GameObject.Find("UI Root/Skins/SkinSelect1/ScrollView/SkinGrid").transform.childCount);
+		Assert.Equal(Prefabs.SkinNames[1], CCDataManager.LoadSkinForPlayer(0));
+	}
+
+	[Fact]
+	public void LeaderboardTabShowsWorldRecordOwnScoreAndRankAndThreeFriendsAlsoWhenReopened()
+	{
+		Start("StartMenu");
 		GooglePlayManager play = GooglePlayManager.Instance;
-		GPLeaderBoard board = play.DefineLeaderBoard("board101", "StoneAge-101");
+		GPLeaderBoard board = play.definedBoards.Values.Single(b => b.name == "StoneAge-101");
 		board.SubmitScore("stranger", 30000);
 		board.SubmitScore(play.player.playerId, 45500);
 		for (int i = 1; i <= 4; i++)
@@ -134,9 +139,8 @@ public class SocialTests : IDisposable
 			play.friends.Add(new GooglePlayerTemplate("friend" + i, "Friend" + i));
 			board.SubmitScore("friend" + i, 40000 + i * 2000);
 		}
-		Start("StartMenu");
 		PlayLevel101();
-		GameHarness.Run("key Alpha2", "key Alpha2", "frames 10");
+		GameHarness.Run("key Alpha2", "key Alpha2", "frames 10", "key Alpha1", "key Alpha2", "frames 10");
 
 		GameObject panel = GameObject.Find("MissionOverlay").GetComponentInChildren<CCLeaderboardPanel>().gameObject;
 		Assert.Equal("30:000 s", Text(panel, "WorldRecord"));
@@ -149,14 +153,17 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
-	public void FinishingALevelSubmitsItsBestTimeToTheLevelsBoard()
+	public void FinishingALevelSubmitsItsBestTimeToTheLevelsBoardAndTheLogShowsItAndTheAchievements()
 	{
-		GPLeaderBoard board = GooglePlayManager.Instance.DefineLeaderBoard("board101", "StoneAge-101");
 		Start("StartMenu");
+		List<string> log = GameHarness.CaptureLog();
 		PlayAndFinishLevel101();
 		int best = (int)(CCDataManager.LoadMinRequiredTime(CCLevelManagerData.GetLevelById(101).GetHash()) * 1000);
 		Assert.InRange(best, 1000, 10000);
-		Assert.Equal(best, board.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score);
+		Assert.Equal(best, GooglePlayManager.Instance.definedBoards["board101"].GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score);
+		Assert.Contains("Google Play: score " + best + " submitted to leaderboard board101", log);
+		Assert.Contains("Google Play: achievement STONEAGE_VISIT unlocked", log);
+		Assert.Contains("Google Play: achievement STONEAGE_COMPLETE steps set to 1", log);
 	}
 
 	[Fact]
@@ -192,18 +199,18 @@ public class SocialTests : IDisposable
 	public void StartMenuButtonsOpenTheLeaderboardsAndAchievementsViews()
 	{
 		Start("StartMenu");
-		int boards = GooglePlayManager.Instance.leaderBoardsUIShown, achievements = GooglePlayManager.Instance.achievementsUIShown;
+		List<string> log = GameHarness.CaptureLog();
 		GameHarness.Run("click LeaderboardsButton", "click AchievementsButton");
-		Assert.Equal(boards + 1, GooglePlayManager.Instance.leaderBoardsUIShown);
-		Assert.Equal(achievements + 1, GooglePlayManager.Instance.achievementsUIShown);
+		Assert.Equal(new[] { "Google Play: leaderboards view opened", "Google Play: achievements view opened" }, log.Where(l => l.EndsWith("view opened")));
 	}
 
 	[Fact]
 	public void WorldMapBuyButtonSendsTheRequestWhichNeverCompletesUntilATestSetsItPurchased()
 	{
 		Start("WorldMap");
+		List<string> log = GameHarness.CaptureLog();
 		GameHarness.Run("click BuyButton", "frames 10");
-		Assert.Equal(AdFreeSku, AndroidInAppPurchaseManager.Instance.purchaseRequests[^1]);
+		Assert.Contains("Google Play billing: purchase of " + AdFreeSku + " requested (it never completes here)", log);
 		Assert.NotNull(GameObject.Find("BuyButton"));
 
 		AndroidInAppPurchaseManager.Instance.inventory.AddPurchase(new GooglePurchaseTemplate { SKU = AdFreeSku });
@@ -216,6 +223,7 @@ public class SocialTests : IDisposable
 	public void EverySixthAppStartShowsAnAdOnlyAfterLevel103AndUnlessAdFree()
 	{
 		Start("StartMenu");
+		List<string> log = GameHarness.CaptureLog();
 		int shown = Advertisement.shownCount;
 		for (int round = 0; round < 3; round++)
 		{
@@ -228,6 +236,7 @@ public class SocialTests : IDisposable
 				Assert.Equal(round == 2 || (round == 1 && start == 6) ? shown + 1 : shown, Advertisement.shownCount);
 			}
 		}
+		Assert.Single(log, "Unity Ads: ad shown");
 	}
 
 	// A desktop run of the example program (its own process, so the saved data is loaded anew) on a data folder; it quits at once.

@@ -1,11 +1,19 @@
 // The objects of the leaderboards, ads, ad-free purchase and intro, as the scenes held them: each method adds them under
-// the parent a scene builder gives; the Intro scene (the Android build's first scene) is built here.
+// the parent a scene builder gives; the Intro scene (the Android build's first scene) is built here, and the Play
+// console's leaderboards are defined here.
 using OBDAVIA;
 using TMPro;
 using UnityEngine;
 
 public static partial class Scenes
 {
+	// The Play console's leaderboards: one per story level, named as the game names them ("StoneAge-101").
+	public static void DefineLeaderboards()
+	{
+		foreach (CCLevelData level in CCLevelManagerData.GetAllLevels())
+			GooglePlayManager.Instance.DefineLeaderBoard("board" + level.GetGlobalId(), level.GetLeadboardName());
+	}
+
 	// The ads manager that the start menu and the game manager count app starts, finished levels and deaths with.
 	public static CCUnityAdsManager AddUnityAdsManager(GameObject parent)
 	{
@@ -58,19 +66,18 @@ public static partial class Scenes
 	}
 
 	// The intro: on Android CCIntro plays the movie from the expansion file (asking for its download first) and goes
-	// to the start menu; other builds play it as a movie texture with its sound (CCMovieAudioController).
+	// to the start menu while its sound plays on awake; other builds play it as a movie texture with its sound
+	// (CCMovieAudioController).
 	static void BuildIntro()
 	{
 		AddTransitionManager();
 		GameObject intro = new GameObject("Intro");
+		intro.SetActive(false);
 		intro.AddComponent<AudioSource>().clip = AudioClip.Create("IntroSound", 60 * 44100, 2, 44100, false);
 		if (Application.platform == RuntimePlatform.Android)
-		{
 			intro.AddComponent<CCIntro>();
-			return;
-		}
-		intro.SetActive(false);
-		AddMovie(intro, intro.GetComponent<AudioSource>());
+		else
+			AddMovie(intro, intro.GetComponent<AudioSource>());
 		intro.SetActive(true);
 	}
 }

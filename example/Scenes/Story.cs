@@ -15,12 +15,14 @@ public static partial class Scenes
 		story.SetActive(true);
 	}
 
-	// A movie on a plane with its sound and loading sprite, played by CCMovieAudioController (the object is inactive).
+	// A movie on a plane with its sound and loading sprite, played by CCMovieAudioController (the object is inactive);
+	// the placeholder movies last a minute.
 	static CCMovieAudioController AddMovie(GameObject go, AudioSource sound)
 	{
 		CCMovieAudioController movie = go.AddComponent<CCMovieAudioController>();
 		movie._AudioSource = sound;
 		movie._MovieTexture = go.AddComponent<MobileMovieTexture>();
+		movie._MovieTexture.length = 60f;
 		movie._PlaneMeshRenderer = go.AddComponent<MeshRenderer>();
 		movie._LoadingSprite = Child(go, "Loading").AddComponent<SpriteRenderer>();
 		return movie;

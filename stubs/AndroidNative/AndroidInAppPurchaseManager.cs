@@ -85,5 +85,6 @@ public class AndroidInAppPurchaseManager
 	public void purchase(string SKU)
 	{
 		purchaseRequests.Add(SKU);
+		UnityEngine.Debug.Log("Google Play billing: purchase of " + SKU + " requested (it never completes here)");
 	}
 }

@@ -6,21 +6,22 @@ using UnityEngine;
 
 internal static class AndroidNativeFrames
 {
-	private static readonly List<Action> queued = new List<Action>();
+	private static readonly List<(int frame, Action action)> queued = new List<(int, Action)>();
 
 	internal static void Later(Action action)
 	{
-		queued.Add(action);
+		queued.Add((Time.frameCount, action));
 		UnityHost.FrameTick -= Tick;
 		UnityHost.FrameTick += Tick;
 	}
 
 	private static void Tick()
 	{
-		UnityHost.FrameTick -= Tick;
-		Action[] due = queued.ToArray();
-		queued.Clear();
-		foreach (Action action in due)
-			action();
+		var due = queued.FindAll(q => q.frame < Time.frameCount);
+		queued.RemoveAll(q => q.frame < Time.frameCount);
+		if (queued.Count == 0)
+			UnityHost.FrameTick -= Tick;
+		foreach (var q in due)
+			q.action();
 	}
 }

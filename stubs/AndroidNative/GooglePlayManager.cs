@@ -1,8 +1,9 @@
 // Stand-in for the Android native plug-in's Google Play games services (GooglePlayManager and its leaderboard, score,
 // player and result types): keeps what it is given and answers from it. Leaderboards keep the best score per player
 // and rank lower scores first (the game's boards hold times); achievements keep unlocks and steps; the UI calls are
-// counted. Members marked "stand-in's own" are not the plug-in's: they let a host set up what the Play console and
-// other players would hold, and let a test read what the game sent.
+// counted. What the game sends (unlocks, steps, scores, opened views) is logged, a line each. Members marked
+// "stand-in's own" are not the plug-in's: they let a host set up what the Play console and other players would hold,
+// and let a test read what the game sent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,7 +111,8 @@ public class GooglePlayManager
 		get { return instance ?? (instance = new GooglePlayManager()); }
 	}
 
-	// Raised on the frame after LoadLeaderBoards, when leaderBoards holds the boards.
+	// Raised on the frame after LoadLeaderBoards, when leaderBoards holds the boards. They are held only while it is
+	// raised, so each of the game's requests loads them anew and is answered on a later frame, as the service does.
 	public static event Action<GooglePlayResult> ActionLeaderboardsLoaded;
 
 	public GooglePlayerTemplate player = new GooglePlayerTemplate("player", "Player");
@@ -140,6 +142,7 @@ public class GooglePlayManager
 				leaderBoards[board.id] = board;
 			if (ActionLeaderboardsLoaded != null)
 				ActionLeaderboardsLoaded(new GooglePlayResult { isSuccess = true, message = "" });
+			leaderBoards.Clear();
 		});
 	}
 
@@ -153,6 +156,7 @@ public class GooglePlayManager
 	public void SubmitScoreById(string leaderboardId, long score)
 	{
 		GPLeaderBoard board;
+		Debug.Log("Google Play: score " + score + " submitted to leaderboard " + leaderboardId);
 		if (definedBoards.TryGetValue(leaderboardId, out board))
 			board.SubmitScore(player.playerId, score);
 	}
@@ -165,11 +169,13 @@ public class GooglePlayManager
 	public void ShowLeaderBoardsUI()
 	{
 		leaderBoardsUIShown++;
+		Debug.Log("Google Play: leaderboards view opened");
 	}
 
 	public void UnlockAchievement(string achievementName)
 	{
 		unlockedAchievements.Add(achievementName);
+		Debug.Log("Google Play: achievement " + achievementName + " unlocked");
 	}
 
 	public void IncrementAchievement(string achievementName, int numsteps)
@@ -177,6 +183,7 @@ public class GooglePlayManager
 		int steps;
 		achievementSteps.TryGetValue(achievementName, out steps);
 		achievementSteps[achievementName] = steps + numsteps;
+		Debug.Log("Google Play: achievement " + achievementName + " stepped by " + numsteps + " to " + achievementSteps[achievementName]);
 	}
 
 	// As Google Play's setSteps: the steps never go down.
@@ -185,10 +192,12 @@ public class GooglePlayManager
 		int old;
 		achievementSteps.TryGetValue(achievementName, out old);
 		achievementSteps[achievementName] = Math.Max(old, steps);
+		Debug.Log("Google Play: achievement " + achievementName + " steps set to " + steps);
 	}
 
 	public void ShowAchievementsUI()
 	{
 		achievementsUIShown++;
+		Debug.Log("Google Play: achievements view opened");
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Google Play expansion-file (OBB) downloader plug-in: answers from paths the host sets; the main OBB
-// counts as present when its file exists on disk. A fetch request is counted; nothing is downloaded.
+// counts as present when its file exists on disk. A fetch completes at once: a placeholder main OBB is written where
+// the game looks for it.
 using System.IO;
 using UnityEngine;
 
@@ -8,7 +9,6 @@ public static class GooglePlayDownloader
 	// Stand-in's own: the expansion-file folder (null: external storage unavailable) and the main OBB's file name.
 	public static string ExpansionFilePath;
 	public static string MainOBBFileName = "main.obb";
-	public static int fetchRequests;
 
 	public static bool RunningOnAndroid()
 	{
@@ -30,6 +30,7 @@ public static class GooglePlayDownloader
 
 	public static void FetchOBB()
 	{
-		fetchRequests++;
+		Directory.CreateDirectory(ExpansionFilePath);
+		File.WriteAllText(Path.Combine(ExpansionFilePath, MainOBBFileName), "");
 	}
 }

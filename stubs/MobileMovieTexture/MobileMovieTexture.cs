@@ -1,6 +1,6 @@
 // Stand-in for the MobileMovieTexture plug-in (namespace OBDAVIA, as the game imports it): keeps
-// whether the movie plays or is paused; no video is decoded. The movie ends when the host calls
-// HostFinish, which raises onFinished as the last frame would.
+// whether the movie plays or is paused; no video is decoded. A playing movie ends when its length
+// (set by the host) has played, raising onFinished as the last frame would.
 using UnityEngine;
 
 namespace OBDAVIA
@@ -14,6 +14,10 @@ namespace OBDAVIA
 		[SerializeField] bool m_playAutomatically = true;
 		bool m_playing;
 		bool m_paused;
+		float m_time;
+
+		// The stand-in's own: the movie's length in seconds (no file is read).
+		public float length;
 
 		public bool PlayAutomatically { get { return m_playAutomatically; } set { m_playAutomatically = value; } }
 
@@ -36,12 +40,14 @@ namespace OBDAVIA
 		{
 			m_playing = false;
 			m_paused = false;
+			m_time = 0f;
 		}
 
-		// The stand-in's own: the host ends a playing movie here.
-		public void HostFinish()
+		void Update()
 		{
-			if (!m_playing) return;
+			if (!m_playing || m_paused) return;
+			m_time += Time.deltaTime;
+			if (m_time < length) return;
 			m_playing = false;
 			if (onFinished != null) onFinished(this);
 		}

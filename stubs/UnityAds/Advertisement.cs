@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements.Advertisement): no ad network; an ad is ready once initialised,
-// and each ad shown is counted.
+// and each ad shown is counted and logged.
 namespace UnityEngine.Advertisements
 {
 	public static class Advertisement
@@ -20,8 +20,10 @@ namespace UnityEngine.Advertisements
 
 		public static void Show()
 		{
-			if (IsReady())
-				shownCount++;
+			if (!IsReady())
+				return;
+			shownCount++;
+			Debug.Log("Unity Ads: ad shown");
 		}
 	}
 }

@@ -40,6 +40,12 @@ namespace UnityEngine
 		/// <summary>The stand-in's own record for the host: how many times Play was called.</summary>
 		public int playCount { get; private set; }
 
+		// As Unity: a source set to play on awake plays its clip when it is enabled.
+		void OnEnable()
+		{
+			if (playOnAwake && clip != null) Play();
+		}
+
 		/// <summary>Plays from the start, or resumes after Pause. Without a clip nothing plays.</summary>
 		public void Play()
 		{
