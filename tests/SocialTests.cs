@@ -55,23 +55,15 @@ public class SocialTests : IDisposable
 		Assert.Equal("Game", Application.loadedLevelName);
 	}
 
-	// Level 101 played for two seconds after the mission overlay is closed, then finished: the level's goal sends Finish
-	// to the game manager (nothing in the game's code calls it in story play).
-	static void PlayAndFinishLevel101(int deaths = 0, InControl.InputDevice joining = null)
+	// Level 101 played for two seconds after the mission overlay is closed, then finished at its goal.
+	static void PlayAndFinishLevel101(int deaths = 0, bool secondPad = false)
 	{
 		PlayLevel101();
 		GameHarness.Run("click ResumeButton", "frames 100");
 		for (int i = 0; i < deaths; i++) FallBelowTheMap();
-		if (joining != null)
-		{
-			// A second pad joins with a button (pads join on non-touch platforms only).
-			InControl.InputManager.HostAttachDevice(joining);
-			UnityHost.Step();
-			joining.HostSetControl(InControl.InputControlType.Action1, 1f);
-			UnityHost.Step(2);
-		}
-		GameObject.Find("_GAME_MANAGER").SendMessage("Finish");
-		UnityHost.Step(60);
+		// A second pad joins with a button (pads join on non-touch platforms only).
+		if (secondPad) GameHarness.Run("attach Pad", "press Pad Action1");
+		GameHarness.Run("touch Finish PlayerSpine-1", "frames 60");
 	}
 
 	// The player falls below the map (physics is not simulated: the host moves it there) and respawns.
@@ -175,8 +167,7 @@ public class SocialTests : IDisposable
 			.transform.parent.gameObject.SendMessage("OnClick");
 		GameHarness.Run("frames 200", "click ResumeButton", "frames 100");
 		Assert.Equal("Game", Application.loadedLevelName);
-		GameObject.Find("_GAME_MANAGER").SendMessage("Finish");
-		UnityHost.Step(60);
+		GameHarness.Run("touch Finish PlayerSpine-1", "frames 60");
 		Assert.InRange(board.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score, 1000, 10000);
 	}
 
@@ -185,7 +176,7 @@ public class SocialTests : IDisposable
 	{
 		GooglePlayManager play = GooglePlayManager.Instance;
 		Start("StartMenu", RuntimePlatform.LinuxPlayer);
-		PlayAndFinishLevel101(2, new InControl.InputDevice("Pad", "PadMeta"));
+		PlayAndFinishLevel101(2, true);
 		Assert.Equal(2, CCGameManager.GetInstance().playerList.Count);
 		Assert.Contains("STORY_WITH_2_PLAYERS", play.unlockedAchievements);
 		Assert.Contains("STONEAGE_VISIT", play.unlockedAchievements);
