@@ -26,10 +26,7 @@ public static class Commands
 			case "key":
 				KeyCode key;
 				if (!Parse(words, 1, out key)) break;
-				UnityHost.SetKey(key, true);
-				UnityHost.Step(words.Length > 2 ? int.Parse(words[2]) : 1);
-				UnityHost.SetKey(key, false);
-				UnityHost.Step();
+				HoldFor(held => UnityHost.SetKey(key, held), words, 2);
 				break;
 			case "hold":
 			case "release":
@@ -55,10 +52,7 @@ public static class Commands
 				InputDevice pad = Pad(words[1]);
 				InputControlType control;
 				if (pad == null || !Parse(words, 2, out control)) break;
-				pad.HostSetControl(control, 1f);
-				UnityHost.Step(words.Length > 3 ? int.Parse(words[3]) : 1);
-				pad.HostSetControl(control, 0f);
-				UnityHost.Step();
+				HoldFor(held => pad.HostSetControl(control, held ? 1f : 0f), words, 3);
 				break;
 			case "click":
 				Click(string.Join(" ", words.Skip(1)));
@@ -76,6 +70,16 @@ public static class Commands
 				break;
 		}
 		return true;
+	}
+
+	// Holds an input (a key, a pad's control) for the frames the word at that index gives (default 1), then releases it
+	// and lets a frame pass.
+	static void HoldFor(Action<bool> set, string[] words, int framesIndex)
+	{
+		set(true);
+		UnityHost.Step(words.Length > framesIndex ? int.Parse(words[framesIndex]) : 1);
+		set(false);
+		UnityHost.Step();
 	}
 
 	// A word that names a key or control, else reported.

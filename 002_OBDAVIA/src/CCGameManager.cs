@@ -929,18 +929,12 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 	}
 
 	/// <summary>
-	/// The order of steps matters. Reset must run before spawning because it destroys Player-tagged
-	/// objects and clears playerList, and CreateMissions must run before the coin mission is shown.
+	/// Up to four saved slots are tried in order, and slots without a connected device are
+	/// skipped. Spawned players are therefore numbered densely, and SpawnPlayer saves each
+	/// controller under its new number.
 	/// </summary>
-	public void StartMap()
+	public void SpawnSavedPlayers()
 	{
-	    CCLevelData map = CCStateMachine.getInstance().map;
-        CCLevelManagerData.SetLastSelectedLevel(map.GetHash());
-
-		Reset();
-		// Up to four saved slots are tried in order, and slots without a connected device are
-		// skipped. Spawned players are therefore numbered densely, and SpawnPlayer saves each
-		// controller under its new number.
 		for (var i = 0; i < 4; i++)
 		{
 			var controllerHash = CCDataManager.LoadControllerForPlayer(i);
@@ -950,6 +944,19 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 				SpawnPlayer(chosenInputDevice);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The order of steps matters. Reset must run before spawning because it destroys Player-tagged
+	/// objects and clears playerList, and CreateMissions must run before the coin mission is shown.
+	/// </summary>
+	public void StartMap()
+	{
+	    CCLevelData map = CCStateMachine.getInstance().map;
+        CCLevelManagerData.SetLastSelectedLevel(map.GetHash());
+
+		Reset();
+		SpawnSavedPlayers();
 
 		ccInputManager.UpdateActiveDevice();
 

@@ -26,11 +26,7 @@ public static partial class Scenes
 		GuiButton(root, "BackButton", new EventDelegate(transition, "LoadWorldMap"));
 		transition.fadeInTweenObject.GetComponent<TweenAlpha>().onFinished.Add(new EventDelegate(() =>
 		{
-			for (int i = 0; i < 4; i++)
-			{
-				InControl.InputDevice device = manager.GetInputDeviceForPlayer(CCDataManager.LoadControllerForPlayer(i));
-				if (device != null) manager.SpawnPlayer(device);
-			}
+			manager.SpawnSavedPlayers();
 			manager.SpawnPlayerWithDelay();
 			skins.SetActive(true);
 		}));

@@ -1,6 +1,6 @@
 // Stand-in for InControl's touch controls and its SingletonMonoBehavior: plain components that keep their settings.
-// While the touch manager is enabled with its controls on, a touch device named "TouchDevice" (the name the game looks for) is attached; no touches are
-// read: the host drives its controls.
+// While the touch manager is enabled with its controls on, a touch device named "TouchDevice" (the name the game
+// looks for) is attached; no touches are read: the host drives its controls.
 using System;
 using UnityEngine;
 
