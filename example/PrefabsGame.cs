@@ -134,6 +134,8 @@ public static partial class Prefabs
 		player.hittableLayer = "PlayerHittable";
 		player.notHittableLayer = "PlayerNotHittable";
 		player.whatIsGround = LayerMask.GetMask("Ground");
+		player.groundedPhysicMaterial = new PhysicsMaterial2D("PlayerGrounded") { friction = 0.4f };
+		player.notGroundedPhysicMaterial = new PhysicsMaterial2D("PlayerNotGrounded") { friction = 0f };
 		player.whatIsWall = LayerMask.GetMask("Ground");
 		player.centerPoint = Scenes.Child(go, "CenterPoint").transform;
 		player.centerPoint.localPosition = new Vector3(0f, -0.5f, 0f);

@@ -110,6 +110,22 @@ public class GameGuiTests : IDisposable
 	}
 
 	[Fact]
+	public void TabKeysStepOverATabHiddenOnThisDevice()
+	{
+		CCStateMachine.getInstance().map = CCLevelManagerData.GetLevelById(101);
+		UnityHost.Reset();
+		InputManager.HostReset();
+		Program.Setup();
+		Application.LoadLevel("Game");
+		GameObject.Find("UI Root").transform.Find("MissionOverlay/Tabs").GetComponent<CCInfoTabManager>().fullTab[1].showIn = CCInfoTabEnum.MOBILE;
+		GameHarness.Run("frames 60", "key Alpha2", "frames 2");
+		Assert.True(Shown("UI Root/MissionOverlay/Tabs/LeaderboardTab"));
+		GameHarness.Run("key Alpha1", "frames 2");
+		Assert.True(Shown("UI Root/MissionOverlay/Tabs/MissionsTab"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void AKeyReboundInThePauseOverlayMovesThePlayerAtOnce()
 	{
 		Play(CCLevelManagerData.GetLevelById(101));
@@ -120,6 +136,15 @@ public class GameGuiTests : IDisposable
 		body.velocity = Vector2.zero;
 		GameHarness.Run("key J");
 		Assert.True(body.velocity.y > 0f);
+
+		// A pad's press ends the keyboard rebinding with the popup, so a later key binds nothing.
+		GameHarness.Run("key Escape", "frames 40", "key Alpha2", "key Alpha2", "key Alpha2", "frames 10", "attach Pad");
+		CCShowKeyBinding jump = GameObject.Find("KeyboardBindings").GetComponentsInChildren<CCShowKeyBinding>().Single(r => r.descriptionLabel.text == "Jump [Submit]");
+		jump.SendMessage("OnClick");
+		GameHarness.Run("frames 2", "press Pad RightStickUp", "frames 2");
+		Assert.False(jump.keyBindingOverview.bindingPopup.gameObject.activeSelf);
+		GameHarness.Run("key K", "frames 2");
+		Assert.DoesNotContain("K", jump.keyLabel.text.Split(", "));
 	}
 
 	[Fact]
@@ -144,6 +169,9 @@ public class GameGuiTests : IDisposable
 		Assert.Equal(new[] { "StarOff", "StarOn", "StarFail" },
 			Enumerable.Range(0, 3).Select(i => Sprite("UI Root/MissionOverlay/Tabs/MissionsTab/Mission" + i + "/Star")));
 		NoErrors();
+		// A damage mission that allows some damage: 9 taken is over a limit of 3, not over 10.
+		Assert.Equal(("Take max. 3 damage", -1, 0), (CCMissionFactory.CreateMission("damageMax", "3").GetText(),
+			CCMissionFactory.CreateMission("damageMax", "3").Evaluate(), CCMissionFactory.CreateMission("damageMax", "10").Evaluate()));
 	}
 
 	[Fact]
@@ -267,5 +295,10 @@ public class GameGuiTests : IDisposable
 			Assert.Equal(load[1], Application.loadedLevelName);
 			Assert.True(Shown("_TRANSITION_MANAGER/FadeIn"));
 		}
+
+		// A level whose map file cannot be read leads back to the world map.
+		Play(new CCLevelData("missing.tmx", folder + "/story/", 101, "StoneAge"));
+		GameHarness.Run("frames 60");
+		Assert.Equal("WorldMap", Application.loadedLevelName);
 	}
 }

@@ -156,6 +156,10 @@ public class GameWorldTests : IDisposable
 		GameHarness.Run("attach Pad", "press Pad Action1");
 		Assert.Equal(new[] { "PlayerSpine-1", "PlayerSpine-2" }, manager.playerList.Select(p => p.name));
 		Assert.NotEqual(string.Empty, CCDataManager.LoadControllerForPlayer(1));
+		// Each player's feet have the friction of his own state: the first on the ground, the second in the air.
+		manager.playerList[1].transform.position += new Vector3(0f, 3f, 0f);
+		GameHarness.Run("frames 1");
+		Assert.Equal((0.4f, 0f), (manager.playerList[0].GetComponent<CircleCollider2D>().sharedMaterial.friction, manager.playerList[1].GetComponent<CircleCollider2D>().sharedMaterial.friction));
 
 		GameHarness.Run("detach Pad", "frames 24");
 		Assert.Equal(2, manager.playerList.Count);

@@ -75,7 +75,7 @@ public class MapObjectTests : IDisposable
 			"HangingObject", "Box", "SpawnPoint", "Switch", "SwitchPirates", "SwitchFuture", "Target", "MovablePlatform", "MovableCamera",
 			"CameraEffect", "SoundEffect", "ParticleSpawner", "Tutorial" };
 		Play(types.Select((t, i) => "O" + i + "|" + t + "|" + (2 + i * 0.75f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "|9|1|1|" + (t == "SpawnPoint" ? "spawnObject=Enemy" : t == "Teleport" ? "target=O23"
-			: t == "SoundEffect" ? "sound=Thunder" : t == "CameraEffect" ? "effect=shake" : "")).ToArray());
+			: t == "SoundEffect" ? "sound=Thunder" : t == "CameraEffect" ? "effect=shake" : t == "EnemyJumping" ? "minDistance=-2;maxDistance=2" : "")).ToArray());
 		UnityHost.Step(100);
 		for (int i = 0; i < types.Length; i++)
 			Assert.True(GameObject.Find("O" + i) != null, types[i]);
@@ -120,12 +120,12 @@ public class MapObjectTests : IDisposable
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
-	// Job 2: the pterodactyl boss shoots and flaps, knocks back a player it touches, flashes and loses lives when hit, and is gone at none; a trigger
+	// Job 2: the pterodactyl boss (its lives from the map) shoots and flaps, knocks back a player it touches, flashes and loses lives when hit, and is gone at none; a trigger
 	// the player walks into wakes the dino runner (scream, metal skin, run along its target) and kills the dino nest.
 	[Fact]
 	public void BossFightsAndDiesCreaturesWakeWhenTriggered()
 	{
-		CCGameManager manager = Play("Boss|PterodactylBoss|14|2|2|2", "Wake|Trigger|1|8|3|2|damage=0;once=true;targetDino=Dino;targetNest=Nest",
+		CCGameManager manager = Play("Boss|PterodactylBoss|14|2|2|2|lives=5", "Wake|Trigger|1|8|3|2|damage=0;once=true;targetDino=Dino;targetNest=Nest",
 			"Dino|DinoRunner|20|8|2|2|moveTarget=DinoGoal", "DinoGoal|Target|27|8|1|2|speed=5", "Nest|DinoNest|24|9|1|1");
 		GameObject boss = GameObject.Find("Boss");
 		UnityHost.Step(100);
@@ -146,7 +146,7 @@ public class MapObjectTests : IDisposable
 			if (hit == 0) Assert.True(!boss.GetComponent<BoxCollider2D>().enabled && boss.GetComponentInChildren<SkeletonAnimation>().skeleton.a < 1f);
 			UnityHost.Step(108);
 		}
-		Assert.Equal((30, false), (hit, boss.activeSelf));
+		Assert.Equal((5, false), (hit, boss.activeSelf));
 		Assert.NotNull(GameObject.Find("BossDeathParticle-Pool"));
 
 		GameObject.Find("Wake").SendMessage("OnTriggerEnter2D", player.GetComponent<BoxCollider2D>());
@@ -308,7 +308,7 @@ public class MapObjectTests : IDisposable
 	{
 		CCGameManager manager = Play("Go|Trigger|1|8|3|2|damage=0;once=true;targetP=Plat;targetShake=Shake;targetSnd=Snd", "Plat|MovablePlatform|2|6|2|1|moveTarget=A",
 			"A|Target|8|6|1|1|speed=5;delay=0.5;moveTarget=B", "B|Target|8|2|1|1|speed=2", "Shake|CameraEffect|5|9|1|1|effect=shake",
-			"Snd|SoundEffect|6|9|1|1|sound=Thunder;looping=true", "Rails|Trigger|10|8|2|2|damage=0;once=true;targetCam=Cam",
+			"Snd|SoundEffect|6|9|1|1|sound=Thunder;looping=true", "Falls|SoundEffect|7|9|1|1|sound=Waterfall;looping=true;delay=0.5;autoPlay=true", "Rails|Trigger|10|8|2|2|damage=0;once=true;targetCam=Cam",
 			"Cam|MovableCamera|14|5|1|1|moveTarget=CamEnd;activated=true", "CamEnd|Target|24|5|1|1|speed=2", "Sparks|ParticleSpawner|16|9|1|1");
 		CCPlayer player = manager.GetFirstPlayer();
 		Transform plat = GameObject.Find("Plat").transform, camera = manager.gameCamera.transform;
@@ -325,6 +325,7 @@ public class MapObjectTests : IDisposable
 		Assert.NotNull(camera.GetComponent<iTween>());
 		AudioSource sound = GameObject.FindObjectsOfType<AudioSource>().Single(a => a.clip != null && a.clip.name == "Thunder");
 		Assert.True(sound.isPlaying);
+		Assert.Contains(GameObject.FindObjectsOfType<AudioSource>(), a => a.clip != null && a.clip.name == "Waterfall" && a.isPlaying);
 		UnityHost.Step(40);
 		Assert.Equal(new Vector3(8.5f, -7f, 0f), plat.position);
 		UnityHost.Step(120);

@@ -76,6 +76,19 @@ public class WorldMapTests : IDisposable
 		Assert.Equal("WorldMap", Application.loadedLevelName);
 		Assert.NotEqual(0, Sfx("LockedSFX").playCount);
 		Assert.Equal(0, Sfx("StartSFX").playCount);
+
+		// Left past the first level while walking to it: the walk ends there and the marker still moves.
+		GameHarness.Run("key LeftArrow", "frames 30", "key LeftArrow", "frames 30", "key LeftArrow", "frames 30", "key LeftArrow", "frames 2", "key LeftArrow", "frames 30");
+		Assert.Equal(GameObject.Find("Level101").transform.position, GameObject.Find("WorldMapPlayer").transform.position);
+		GameHarness.Run("key RightArrow", "frames 30");
+		Assert.Equal(GameObject.Find("Level102").transform.position, GameObject.Find("WorldMapPlayer").transform.position);
+	}
+
+	[Fact]
+	public void AnEpisodeNumbersItsLevelsAndMapsFromItsFirstLevel()
+	{
+		CCEpisodeData episode = new CCEpisodeData("Pirates", 200, 210, 2);
+		Assert.Equal(new[] { "210 map210.tmx", "211 map211.tmx" }, episode.GetLevels().Select(l => l.GetGlobalId() + " " + Path.GetFileName(l.GetFile())));
 	}
 
 	[Fact]

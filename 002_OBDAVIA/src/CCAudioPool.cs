@@ -28,6 +28,7 @@ public class CCAudioPool :MonoBehaviour{
             return null;
         }
 
+        ccAudioSource.GetAudioSource().clip = clip;
         ccAudioSource.GetAudioSource().dopplerLevel = 0;
 
         if (twoDSound)

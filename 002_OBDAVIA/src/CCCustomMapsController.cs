@@ -171,6 +171,11 @@ public class CCCustomMapsController : MonoBehaviour {
                 // the grid is repositioned after every item is added.
                 StartCoroutine(CCMap.CreateFromXML(fileNames[i], CCFilePath.GetMapXmlPath(mapType), delegate(CCMap map)
                     {
+                        // A map that cannot be had is left out of the list.
+                        if (map == null)
+                        {
+                            return;
+                        }
                         map.LoadMeta();
                         if(map.title != string.Empty && map.author != string.Empty)
                         {
@@ -205,12 +210,12 @@ public class CCCustomMapsController : MonoBehaviour {
         
             yield return www;
             var filename = GetFileNameFromUri (file);
-            if (www.error != null) {
+            if (www.error != null || filename == null) {
                 onComplete.Invoke (string.Empty, true);
             } else {
                 var path = Path.Combine (CCFilePath.GetCustomMapDirectory (), filename);
                 // Writes to the custom folder under the URI's last path segment and replaces any
-                // existing file of that name.
+                // existing file of that name; that segment names no folder, so the file stays inside.
                 File.WriteAllBytes (path, www.bytes);
                 onComplete.Invoke (path, false);
             }
@@ -218,10 +223,11 @@ public class CCCustomMapsController : MonoBehaviour {
     }
 
     private string GetFileNameFromUri(string uri) {
-        // When the string has no slash, LastIndexOf returns -1, so Substring(0) returns the whole
-        // string.
-        int slashPos = uri.LastIndexOf ('/');
-        return uri.Substring (slashPos + 1);
+        // The part after the last slash or backslash (the whole string when it has none); a dot
+        // segment or an empty one names no file, and gives null.
+        int slashPos = uri.LastIndexOfAny (new char[] { '/', '\\' });
+        string filename = uri.Substring (slashPos + 1);
+        return filename.Trim ('.') == string.Empty ? null : filename;
     }
 
     public void DownloadMap(CCCustomMapItemData data, Action<string, bool> onComplete) {

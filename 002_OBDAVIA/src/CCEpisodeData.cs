@@ -23,7 +23,7 @@ public class CCEpisodeData {
 		CCLevelData previousLevel = null;
 
 		for (var index = 1; index <= mapCount; index++) {
-			int currentLevelId = episodeId + index;
+			int currentLevelId = GetNextFreeLevelId();
 			string mapfileName = string.Format("map{0}.tmx", currentLevelId);
 			CCLevelData current = new CCLevelData(mapfileName, mapPath, currentLevelId, name);
 			if (previousLevel != null) {

@@ -1292,7 +1292,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
         if (playerList.Count <= 0)
         {
             InputDevice device = InputDevice.Null;
-            if (InputManager.ActiveDevice == InputDevice.Null)
+            if (InputManager.ActiveDevice == InputDevice.Null && InputManager.Devices.Count > 0)
             {
                 device = InputManager.Devices[0];
             }

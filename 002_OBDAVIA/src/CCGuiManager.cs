@@ -271,11 +271,11 @@ public class CCGuiManager : MonoBehaviour, CCInfoOverlayListener {
 	}
 	
 	/// <summary>
-	/// Returns true only when the mission list is non-empty and its entries 0, 1 and 2 are all set.
+	/// Returns true only when the mission list holds entries 0, 1 and 2 and all are set.
 	/// </summary>
 	bool MissionsNotNull ()
 	{
-		if (gameManager.missions.Count == 0) {
+		if (gameManager.missions.Count < 3) {
 			return false;
 		}
 		return (gameManager.missions [0] != null && gameManager.missions [1] != null && gameManager.missions [2] != null);

@@ -2,8 +2,8 @@
  * Creates tab buttons at start for each configured entry suited to the current device, and places
  * them in an NGUI grid. It then keeps one tab selected with its content shown. SelectTab hides the
  * content of every visible tab before it shows the chosen one. Left and right stepping find the
- * selected tab by scanning and move one place only when that neighbour is enabled. Opening the
- * overlay always selects a tab first.
+ * selected tab by scanning and move to the nearest tab shown on this device only when it is
+ * enabled. Opening the overlay always selects a tab first.
  */
 using UnityEngine;
 
@@ -106,6 +106,10 @@ public class CCInfoTabManager: MonoBehaviour, CCGUIInputListener {
             return;
         }
         int selectedNextTabID = selectedTabID-1;
+        // Entries hidden on this device have no tab and are skipped.
+        while (selectedNextTabID >= 0 && fullTab[selectedNextTabID].tab == null) {
+            selectedNextTabID--;
+        }
         // There is no wrap-around: stepping left from tab 0 does nothing.
         if (selectedNextTabID < 0) {
             return;
@@ -121,6 +125,9 @@ public class CCInfoTabManager: MonoBehaviour, CCGUIInputListener {
             return;
         }
         int selectedNextTabID = selectedTabID+1;
+        while (selectedNextTabID < fullTab.Length && fullTab[selectedNextTabID].tab == null) {
+            selectedNextTabID++;
+        }
 
         if (selectedNextTabID >= fullTab.Length) {
             return;
@@ -135,7 +142,7 @@ public class CCInfoTabManager: MonoBehaviour, CCGUIInputListener {
     /// </summary>
     private int FindSelectedTab() {
         foreach (CCInfoFullTab tab in fullTab) {
-            if (tab.tab.isSelected) {
+            if (tab.tab != null && tab.tab.isSelected) {
                 return tab.tab.tabID;
             }
         }

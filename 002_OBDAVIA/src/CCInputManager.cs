@@ -151,7 +151,7 @@ public class CCInputManager : MonoBehaviour
 	{
 		if (IsTouchDevice ()) {
 			InputManager.OnActiveDeviceChanged += (obj) => { 
-				CCPlayer touchDevicePlayer = CCGameManager.GetInstance().GetFirstPlayer();
+				touchDevicePlayer = CCGameManager.GetInstance().GetFirstPlayer();
 				if(touchDevicePlayer != null && obj != null)
 				{
 					touchDevicePlayer.inputDevice = obj;

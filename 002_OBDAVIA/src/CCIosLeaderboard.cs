@@ -29,10 +29,10 @@ public partial class CCIosLeaderboard : CCLeaderboard {
 
     public void UploadLeaderboardScore(int score) {
         Debug.Log("UploadLeaderboardScore");
-        GameCenterManager.OnScoreSubmitted += OnScoreSubmitted;
         Debug.Log("UploadLeaderboardScore:" + score);
         if(this.loadedLeaderBoard != null) {
             Debug.Log("this.loadedLeaderBoard NOT NULL");
+            GameCenterManager.OnScoreSubmitted += OnScoreSubmitted;
             GameCenterManager.ReportScore(score, loadedLeaderBoard.id);
         }
     }

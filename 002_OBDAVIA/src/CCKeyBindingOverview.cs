@@ -36,6 +36,7 @@ public class CCKeyBindingOverview : MonoBehaviour {
                 Debug.Log ("KeyBoard input detected");
             } else {
                 Debug.LogWarning ("Not Supported InputDevice!");
+                action.StopListeningForBinding();
                 return false;
             }
 

@@ -110,7 +110,7 @@ public class CCMap
     public static IEnumerator CreateFromXML(string map, string xmlPath, Action<CCMap> onComplete)
     {
         string path = map;
-        if (!path.Contains("http://"))
+        if (!path.Contains("http://") && !path.Contains("https://"))
         {
             path = xmlPath + Path.GetFileName(map);
             if (!path.Contains("://"))
@@ -127,6 +127,14 @@ public class CCMap
         yield return www;
 
         string XML = www.text;
+        string error = www.error;
+        www.Dispose();
+        // A map that cannot be had gives onComplete null.
+        if (error != null)
+        {
+            onComplete(null);
+            yield break;
+        }
 
         // The root element must be named map; it is passed on with the resolved path, which
         // becomes src.

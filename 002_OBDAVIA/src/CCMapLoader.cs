@@ -64,13 +64,14 @@ public class CCMapLoader : MonoBehaviour
 		if (file.Contains("file://")) {
 			Debug.Log("FILE IS LOCAL");
 			yield return null;
+			onComplete(file, false);
 		}else{
 			Debug.Log("DownloadFile:"+file);
 			WWW www = new WWW(file);
 			yield return www;
 			string filename = this.GetFileNameFromUri(file);
 			Debug.Log("Filename:"+filename);
-			if (www.error != null) 
+			if (www.error != null || filename == null) 
 			{
 				onComplete(string.Empty, true);
 			}
@@ -81,12 +82,15 @@ public class CCMapLoader : MonoBehaviour
 				File.WriteAllBytes(path, www.bytes); //Write the file to the path specified
 				onComplete(path, false);
 			}
+			www.Dispose();
 		}
 	}
 
+	// The part after the last slash or backslash; a dot segment or an empty one names no file, and gives null.
 	string GetFileNameFromUri (string uri)
 	{
-		var id = uri.LastIndexOf('/');
-		return uri.Substring(id + 1);
+		var id = uri.LastIndexOfAny(new char[] { '/', '\\' });
+		string filename = uri.Substring(id + 1);
+		return filename.Trim('.') == string.Empty ? null : filename;
 	}
 }

@@ -9,7 +9,7 @@ public class CCMissionDamageMax : CCAbstractMission
 
 	public CCMissionDamageMax(int value)
 	{
-		this.value = 0;
+		this.value = value;
 	}
 
 	public override string GetText()

@@ -12,7 +12,7 @@ public class CCMoveByFunction: CCEnemyBehavior {
     [CCMapProperty(true)]
     public float maxDistance = 10;
     [CCMapProperty(true)]
-    public float minDistance = 10;
+    public float minDistance = -10;
     
     [CCMapProperty(true)]
     public Vector2 speed = new Vector2(10, 0);

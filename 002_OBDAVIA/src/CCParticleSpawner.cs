@@ -5,7 +5,7 @@ public class CCParticleSpawner : MonoBehaviour
     public ParticleSystem particle;
     public float interval = 1.0f;
 
-	void Start()
+	void OnEnable()
 	{
 	    InvokeRepeating("Spawn", 0.0f, interval);
 	}

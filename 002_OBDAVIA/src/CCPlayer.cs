@@ -851,18 +851,18 @@ using UnityEngine;
 			CircleCollider2D collider2D = GetComponent<CircleCollider2D>();
 			if ( grounded || wallSlide )
 			{
-				if ( collider2D.sharedMaterial.friction != 0.4f )
+				if ( collider2D.sharedMaterial != groundedPhysicMaterial )
 				{
-					collider2D.sharedMaterial.friction = 0.4f;
+					collider2D.sharedMaterial = groundedPhysicMaterial;
 					collider2D.enabled = false;
 					collider2D.enabled = true;
 				}
 			}
 			else
 			{
-				if ( collider2D.sharedMaterial.friction != 0f )
+				if ( collider2D.sharedMaterial != notGroundedPhysicMaterial )
 				{
-					collider2D.sharedMaterial.friction = 0f;
+					collider2D.sharedMaterial = notGroundedPhysicMaterial;
 					collider2D.enabled = false;
 					collider2D.enabled = true;
 				}				
@@ -874,7 +874,7 @@ using UnityEngine;
 			base.Flip();
 			
 			Quaternion rotation = transform.rotation;
-			rotation.y -= 180;
+			rotation = Quaternion.Euler( rotation.eulerAngles.x, rotation.eulerAngles.y - 180, rotation.eulerAngles.z );
 			healthBar.transform.rotation = rotation;
 		}
 		

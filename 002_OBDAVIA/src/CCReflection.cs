@@ -111,10 +111,12 @@ public class CCReflection : MonoBehaviour {
 	}
 
 	FieldInfo GetFieldInfo(string key) {
-		FieldInfo fi = this.GetType().GetField(key);
+		// Private fields too: a map property may be backed by one, such as the boss's lives.
+		BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		FieldInfo fi = this.GetType().GetField(key, flags);
 		if (fi == null) {
 			var s = key.ToLower();
-			fi = this.GetType().GetField(s);
+			fi = this.GetType().GetField(s, flags);
 		}
 		return fi;
 	}

@@ -33,7 +33,7 @@ public class CCSoundEffect : CCObject {
 		if(startDelay > 0 && CCStatsManager.Instance.GetTimeElapsed() >= startDelay && !playing) {
 			Play();
 		}
-		if (playing && looping && ! audioSource.GetAudioSource().isPlaying) {
+		if (playing && looping && audioSource != null && ! audioSource.GetAudioSource().isPlaying) {
 			audioSource = Play3dAudio (audioClip, twoDSound);
 		}
 		if(playTime > 0 && CCStatsManager.Instance.GetTimeElapsed() >= playTime) {
@@ -48,7 +48,7 @@ public class CCSoundEffect : CCObject {
 			startDelay = 0f;
 			
 			if (delay > 0) {
-				Play3dAudio (audioClip, delay, twoDSound);
+				Invoke ("PlayDelayed", delay);
 			} else {
 				audioSource = Play3dAudio (audioClip, twoDSound);
 			}
@@ -57,6 +57,10 @@ public class CCSoundEffect : CCObject {
                 gameManager.StopMusic();
 			}
 		}
+	}
+
+	void PlayDelayed() {
+		audioSource = Play3dAudio (audioClip, twoDSound);
 	}
 
 	public void Stop() {
@@ -75,7 +79,7 @@ public class CCSoundEffect : CCObject {
         if (audioSource.GetAudioSource().volume > fadeOut)
         {
             audioSource.GetAudioSource().volume -= 0.1f;
-            if(audioSource.GetAudioSource().volume <= 0)
+            if(audioSource.GetAudioSource().volume <= fadeOut)
             {
                 audioSource.GetAudioSource().Stop();
                 CancelInvoke("FadeMusicOut");

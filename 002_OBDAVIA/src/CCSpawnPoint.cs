@@ -98,8 +98,7 @@ public class CCSpawnPoint : CCObject
 
     private void markChildAsSpawnedObject(CCObject spawned)
     {
-        spawned.gameObject.AddComponent<CCSpawnedObject>();
-        CCSpawnedObject spawnedObject = spawned.gameObject.GetComponent<CCSpawnedObject>();
+        CCSpawnedObject spawnedObject = spawned.gameObject.AddComponent<CCSpawnedObject>();
         spawnedObject.spawnedBy = this;
         spawnedChildren.Add(spawnedObject);
     }

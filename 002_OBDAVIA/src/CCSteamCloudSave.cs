@@ -7,7 +7,7 @@ public class CCSteamCloudSave : CCCloudSave
     {
         if (SteamManager.Initialized)
         {
-            var buffer = new byte[1024];
+            var buffer = new byte[SteamRemoteStorage.GetFileSize("ccsavegame.dat")];
             var sz = SteamRemoteStorage.FileRead("ccsavegame.dat", buffer, buffer.Length);
             return  Encoding.UTF8.GetString(buffer, 0, sz);
         }

@@ -90,12 +90,15 @@ public class CCSteamLeaderboard : CCLeaderboard {
 		if (success && imageWidth > 0 && imageHeight > 0) {
 			byte[] Image = new byte[imageWidth * imageHeight * 4];
 			success = SteamUtils.GetImageRGBA(imageId, Image, (int)(imageWidth * imageHeight * 4));
+			UnityEngine.Object.Destroy(valueToReturn);
 			valueToReturn = new Texture2D((int)imageWidth, (int)imageHeight, TextureFormat.RGBA32, false, true);
 			valueToReturn.LoadRawTextureData(Image);
 			valueToReturn.Apply();
 		}
 		//flip image because SteamAPI returns i vertically flipped form Unity Texture
-		return FlipTexture(valueToReturn);
+		Texture2D flipped = FlipTexture(valueToReturn);
+		UnityEngine.Object.Destroy(valueToReturn);
+		return flipped;
 	}
 
 	private Texture2D FlipTexture(Texture2D original){

@@ -190,6 +190,7 @@ public class CCTileLayer : CCLayer
 								}
 							}
 							meshRenderer.sortingLayerName = this.name;
+							meshRenderer.sortingOrder = sortingOrder;
 
 							vertexCount = 0;
 							layerMeshGO = new GameObject(this.name + "_" + tileSet.name + "_" + meshIndex);

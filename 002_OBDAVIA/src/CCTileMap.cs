@@ -69,6 +69,12 @@ public class CCTileMap : MonoBehaviour
 
 		StartCoroutine(CCMap.CreateFromXML(this.stateMachine.map.GetFile(), this.stateMachine.map.getXmlPath(), delegate(CCMap map)
 		{
+			// A map that cannot be had leads back to the level select.
+			if (map == null)
+			{
+				TransitionManager.GetInstance().LoadLevelSelect();
+				return;
+			}
 			this.map = map;
 			this.map.gameObject = transform;
 			this.map.baseTileMaterial = this.baseTileMaterial;

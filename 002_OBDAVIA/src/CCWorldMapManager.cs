@@ -209,7 +209,10 @@ public class CCWorldMapManager : MonoBehaviour {
   	}
 
 	public void GoToMap(CCWorldMapItem mapItem, float speed = 10){
-		targetMap = mapItem;
+		// A direction with no level keeps the walk's target.
+		if (mapItem != null) {
+			targetMap = mapItem;
+		}
 
 		MoveToMapItem(mapItem, speed);
 	}

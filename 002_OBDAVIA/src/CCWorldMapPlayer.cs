@@ -52,9 +52,9 @@ public class CCWorldMapPlayer : MonoBehaviour {
         }
         else
         {
-            // This adds the fixed timestep per still frame; with 0.02, the thirteenth frame
+            // This adds the frame's time per still frame; at 0.02 a frame, the thirteenth frame
             // reaches 0.26 and triggers Idle.
-            standingTime += Time.fixedDeltaTime;
+            standingTime += Time.deltaTime;
             if (standingTime > 0.25f)
             {
                 if (spine.AnimationName != "Idle")

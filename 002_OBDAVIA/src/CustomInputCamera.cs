@@ -159,8 +159,9 @@ public class CustomInputCamera : MonoBehaviour
 		UnityEngine.Input.GetKeyDown(KeyCode.Return) || keyboardActions.jump.WasPressed || keyboardActions.fire.WasPressed ||
 				gamepadActions.jump.WasPressed || gamepadActions.fire.WasPressed)
         {
-			// Objects without an OnClick handler ignore the message.
-			UICamera.selectedObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// Objects without an OnClick handler ignore the message; with no selection nothing is sent.
+			if (UICamera.selectedObject != null)
+				UICamera.selectedObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
 
 		if (keyboardActions.move.WasReleased) {
@@ -184,6 +185,9 @@ public class CustomInputCamera : MonoBehaviour
     }
 	
 	private static void MoveTwoAxis(PlayerTwoAxisAction move) {
+		// With no selection there is nothing to send the arrow keys to.
+		if (UICamera.selectedObject == null)
+			return;
 		//Range -1 .. 0 .. +1, absolute values are between 0 and 1 
 		float axisX = Math.Abs(move.X), axisY = Math.Abs(move.Y);
 

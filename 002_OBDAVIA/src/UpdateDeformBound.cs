@@ -33,6 +33,15 @@ public class UpdateDeformBound : MonoBehaviour {
 
 		bumpScaleID		= Shader.PropertyToID("_BumpScale");
 	}
+
+	// The mesh read from the filter is this object's own copy.
+	void OnDestroy ()
+	{
+		if (mesh != null)
+		{
+			Destroy(mesh);
+		}
+	}
 	
 	void Update () 
 	{

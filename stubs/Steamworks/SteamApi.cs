@@ -146,6 +146,12 @@ namespace Steamworks
 			return true;
 		}
 
+		public static int GetFileSize(string pchFile)
+		{
+			byte[] data;
+			return files.TryGetValue(pchFile, out data) ? data.Length : 0;
+		}
+
 		public static int FileRead(string pchFile, byte[] pvData, int cubDataToRead)
 		{
 			byte[] data;
