@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -19,7 +20,7 @@ public class RemoteBrainTests : IDisposable
 	static GameObject Cube(string name, string shader)
 	{
 		GameObject cube = new GameObject(name);
-		cube.AddComponent<MeshFilter>().mesh = new Mesh();
+		cube.AddComponent<MeshFilter>().sharedMesh = new Mesh();
 		cube.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find(shader)) { name = name + "Material" };
 		return cube;
 	}
@@ -40,10 +41,15 @@ public class RemoteBrainTests : IDisposable
 	{
 		GameObject cube = Cube("Cube", "Standard");
 		cube.transform.position = new Vector3(1, 2, 3);
+		cube.transform.parent = new GameObject("Stand").transform; // a parent made after its child
+		Mesh mesh = cube.GetComponent<MeshFilter>().sharedMesh;
+		SpriteRenderer sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>();
+		sprite.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
 		using (RemoteClient client = RemoteClient.Connected(port))
 		{
 			Assert.True(client.RunUntil(() => client.Of<NetAddGameObjectMessage>().Any(m => m.Name == "Cube")));
 			NetAddGameObjectMessage added = client.Of<NetAddGameObjectMessage>().Single(m => m.Name == "Cube");
+			Assert.Same(mesh, cube.GetComponent<MeshFilter>().sharedMesh);
 			Assert.Equal(cube.GetInstanceID(), added.InstanceID);
 			Assert.Equal(new Vector3(1, 2, 3), added.Position);
 			Assert.Equal((int)GameObjectHolder.ERenderer.Mesh, added.Renderer);
@@ -55,6 +61,9 @@ public class RemoteBrainTests : IDisposable
 			Assert.True(client.RunUntil(() => client.Of<NetUpdateGameObjectMessage>().Any(m => m.UpdateType == UpdateType.Name && (string)m.NewValue == "Moved")));
 			cube.SetActive(false);
 			Assert.True(client.RunUntil(() => client.Of<NetUpdateGameObjectMessage>().Any(m => m.UpdateType == UpdateType.Active && !(bool)m.NewValue)));
+			sprite.sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
+			Assert.True(client.RunUntil(() => client.Of<NetUpdateGameObjectMessage>().Any(m => m.InstanceID == sprite.gameObject.GetInstanceID() && m.UpdateType == UpdateType.BoundsMin && ((Vector3)m.NewValue).x == 8)));
+			Assert.Single(client.Of<NetAddGameObjectMessage>(), m => m.InstanceID == added.InstanceID);
 
 			int materialId = added.MaterialsInstanceID[0];
 			UnityEngine.Object.Destroy(cube.GetComponent<Renderer>().sharedMaterial);
@@ -80,8 +89,9 @@ public class RemoteBrainTests : IDisposable
 			client.Send(new NetUpdateGameObjectMessage(id, UpdateType.Rotation, new Vector3(0, 0, 90)));
 			client.Send(new NetUpdateGameObjectMessage(id, UpdateType.RendererType, (int)GameObjectHolder.ERenderer.None));
 			client.Send(new NetUpdateGameObjectMessage(eye.GetInstanceID(), UpdateType.Far, 123f));
+			client.Send(new NetUpdateGameObjectMessage(eye.GetInstanceID(), UpdateType.CameraType, (int)GameObjectHolder.ECamera.Orthograpic));
 			Assert.True(client.RunUntil(() => cube.name == "Edited" && cube.transform.localScale == new Vector3(2, 2, 2)
-				&& cube.GetComponent<MeshRenderer>() == null && camera.farClipPlane == 123f));
+				&& cube.GetComponent<MeshRenderer>() == null && camera.farClipPlane == 123f && camera.orthographic));
 			Assert.Equal(new Vector3(7, 8, 9), cube.transform.localPosition);
 			Assert.Equal(90f, cube.transform.localEulerAngles.z, 3);
 			client.Send(new NetUpdateGameObjectMessage(id, UpdateType.Active, false));
@@ -190,6 +200,10 @@ public class RemoteBrainTests : IDisposable
 	[Fact]
 	public void LoadingTheNextSceneFreesThePortAndItsOwnServerListensAgain()
 	{
+		List<string> log = GameHarness.CaptureLog();
+		RemoteBrainServer.Destroy(); // the scene's behaviour still updates the closed server
+		UnityHost.Step();
+		Assert.DoesNotContain(log, l => l.Contains("Exception"));
 		Application.LoadLevel("WorldMap");
 		Debug.Log("still logging");
 		TcpListener again = new TcpListener(IPAddress.Loopback, port);

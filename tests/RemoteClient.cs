@@ -40,7 +40,7 @@ public sealed class RemoteClient : IDisposable
 
 	public void Send(NetMessage message)
 	{
-		byte[] bytes = new byte[message.Size + 1];
+		byte[] bytes = new byte[message.Size];
 		int position = 0;
 		message.Encode(bytes, ref position);
 		socket.Send(bytes, position, SocketFlags.None);

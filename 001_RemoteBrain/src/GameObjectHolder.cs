@@ -306,10 +306,10 @@ namespace RemoteBrain {
                 mBoundMinDirty = true;
                 if (mRenderer == ERenderer.Mesh) {
                     MeshFilter meshFilter = go.GetComponent<MeshFilter>();
-                    if (meshFilter == null) {
+                    if (meshFilter == null || meshFilter.sharedMesh == null) {
                         mBoundMinDirty = false;
                     } else {
-                        mBoundMin = meshFilter.mesh.bounds.min;
+                        mBoundMin = meshFilter.sharedMesh.bounds.min;
                     }
                 } else if (mRenderer == ERenderer.SkinnedMesh) {
                     SkinnedMeshRenderer mesh = go.GetComponent<SkinnedMeshRenderer>();
@@ -330,10 +330,10 @@ namespace RemoteBrain {
                 mBoundMaxDirty = true;
                 if (mRenderer == ERenderer.Mesh) {
                     MeshFilter meshFilter = go.GetComponent<MeshFilter>();
-                    if (meshFilter == null) {
+                    if (meshFilter == null || meshFilter.sharedMesh == null) {
                         mBoundMaxDirty = false;
                     } else {
-                        mBoundMax = meshFilter.mesh.bounds.max;
+                        mBoundMax = meshFilter.sharedMesh.bounds.max;
                     }
                 } else if (mRenderer == ERenderer.SkinnedMesh) {
                     SkinnedMeshRenderer mesh = go.GetComponent<SkinnedMeshRenderer>();
@@ -519,9 +519,9 @@ namespace RemoteBrain {
 
             if (mHolderType == EHolderType.Local) {
                 bool materialsChanged = (((mRenderer == ERenderer.None || (renderer == null || renderer.materials == null)) && mMaterialsInstanceID != null) ||
-                    (mRenderer == ERenderer.None && renderer != null && (renderer.materials != null && mMaterialsInstanceID == null || renderer.materials != null && mMaterialsInstanceID != null && renderer.materials.Length != mMaterialsInstanceID.Length)));
+                    (mRenderer != ERenderer.None && renderer != null && (renderer.materials != null && mMaterialsInstanceID == null || renderer.materials != null && mMaterialsInstanceID != null && renderer.materials.Length != mMaterialsInstanceID.Length)));
                        
-                if (!materialsChanged && mRenderer == ERenderer.None && renderer != null) {
+                if (!materialsChanged && mRenderer != ERenderer.None && renderer != null) {
                     for (int ii = 0; ii < mMaterialsInstanceID.Length; ++ii) {
                         if (mMaterialsInstanceID[ii] != renderer.materials[ii].GetInstanceID()) {
                             materialsChanged = true;
@@ -595,9 +595,9 @@ namespace RemoteBrain {
                 if (mHolderType == EHolderType.Local) {
                     if (mRenderer == ERenderer.Mesh) {
                         MeshFilter meshFilter = go.GetComponent<MeshFilter>();
-                        if (meshFilter != null) {
-                            if (mBoundMin != meshFilter.mesh.bounds.min && !mBoundMinDirty) {
-                                    mBoundMin = meshFilter.mesh.bounds.min;
+                        if (meshFilter != null && meshFilter.sharedMesh != null) {
+                            if (mBoundMin != meshFilter.sharedMesh.bounds.min && !mBoundMinDirty) {
+                                    mBoundMin = meshFilter.sharedMesh.bounds.min;
                                     mBoundMinDirty = true;
                             }
                         }
@@ -634,12 +634,12 @@ namespace RemoteBrain {
                     }
                     if (mRenderer == ERenderer.Mesh) {
                         MeshFilter meshFilter = go.GetComponent<MeshFilter>();
-                        if (meshFilter != null) {
-                            if (mBoundMax != meshFilter.mesh.bounds.max) {
+                        if (meshFilter != null && meshFilter.sharedMesh != null) {
+                            if (mBoundMax != meshFilter.sharedMesh.bounds.max) {
                                 if (mBoundMaxDirty) {
                                     mBoundMaxDirty = false;
                                 } else {
-                                    mBoundMax = meshFilter.mesh.bounds.max;
+                                    mBoundMax = meshFilter.sharedMesh.bounds.max;
                                     mBoundMaxDirty = true;
                                 }
                             }
@@ -675,7 +675,7 @@ namespace RemoteBrain {
                     if (mCamera == ECamera.None) {
                         UnityEngine.Object.Destroy(camera);
                     } else {
-                        camera = go.AddComponent<Camera>();
+                        camera = (camera != null) ? camera : go.AddComponent<Camera>();
                         if (mCamera == ECamera.Orthograpic) {
                             camera.orthographic = true;
                         } else if (mCamera == ECamera.Perspective) {

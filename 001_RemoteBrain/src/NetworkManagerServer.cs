@@ -14,7 +14,7 @@ namespace RemoteBrain
 
 		public bool Connected
 		{
-			get { return mServerConnection.Connected && mServerConnection.HandshakeComplete; }
+			get { return mServerConnection != null && mServerConnection.Connected && mServerConnection.HandshakeComplete; }
 		}
 
 		public NetworkManagerServer()

@@ -80,7 +80,7 @@ namespace UnityEngine
 	{
 		Mesh mMesh;
 
-		internal Mesh sharedMeshRef { get { return mMesh; } }
+		public Mesh sharedMesh { get { return mMesh; } set { mMesh = value; } }
 
 		// As in Unity: the first read gives this filter its own copy of a mesh it shares (a new empty
 		// mesh when it has none); a mesh assigned here is used as this filter's own.

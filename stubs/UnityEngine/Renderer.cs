@@ -115,7 +115,7 @@ namespace UnityEngine
 			get
 			{
 				MeshFilter filter = GetComponent<MeshFilter>();
-				return filter != null && filter.sharedMeshRef != null ? ToWorld(filter.sharedMeshRef.bounds) : base.bounds;
+				return filter != null && filter.sharedMesh != null ? ToWorld(filter.sharedMesh.bounds) : base.bounds;
 			}
 		}
 	}
