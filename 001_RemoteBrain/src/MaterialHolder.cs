@@ -236,7 +236,7 @@ namespace RemoteBrain
 						}
 						else
 						{
-							if( texture == null && tex != null )
+							if( texture == null && !string.IsNullOrEmpty(tex) )
 							{
 								texture = new Texture2D(1, 1);
 								texture.name = tex;

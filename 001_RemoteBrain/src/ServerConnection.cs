@@ -153,6 +153,8 @@ namespace RemoteBrain
 					socket.Close();
 				}
 			}
+			if (mMulticastSocket != null)
+				mMulticastSocket.Close();
 		}
 
 		// Summary:
@@ -191,9 +193,10 @@ namespace RemoteBrain
 		private bool AddSocketListener(IPAddress ipAddress, int port)
         {
 			bool success;
+			Socket socket = null;
             try
             {
-                Socket socket = new Socket(ipAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+                socket = new Socket(ipAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 				IPEndPoint localEndPoint = new IPEndPoint(ipAddress, port);
 				socket.Bind(localEndPoint);
 				socket.Listen(1);
@@ -203,6 +206,8 @@ namespace RemoteBrain
             }
             catch (Exception)
             {
+				if (socket != null)
+					socket.Close();
 				success = false;
             }
 

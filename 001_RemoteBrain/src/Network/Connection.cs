@@ -77,6 +77,8 @@ namespace RemoteBrain.Network
 				{
 				}
 			}
+			if (mSocket != null)
+				mSocket.Close();
 			mSocket = null;
 			mConnectionStatus = EConnectionStatus.Disconnected;
 			mHandshakeComplete = false;
@@ -212,6 +214,7 @@ namespace RemoteBrain.Network
 						int sent = mSocket.Send(mOutgoingBuffer, mOutgoingBufferPos, SocketFlags.None);
 						if (sent > 0)
 						{
+							totalSent += sent;
 							mLastSentComTime = DateTime.UtcNow.Ticks / 10000;
 							if (mOutgoingBufferPos > sent)
 							{
@@ -246,7 +249,7 @@ namespace RemoteBrain.Network
 			int received = -1;
 			try
 			{
-				if (mSocket.Poll(0, SelectMode.SelectRead) == true)
+				if (mIncomingBufferPos < mIncomingBuffer.Length && mSocket.Poll(0, SelectMode.SelectRead) == true)
 				{
 					received = mSocket.Receive(mIncomingBuffer, mIncomingBufferPos, mIncomingBuffer.Length - mIncomingBufferPos, SocketFlags.None);
 					if (received > 0)
