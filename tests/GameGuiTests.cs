@@ -113,10 +113,7 @@ public class GameGuiTests : IDisposable
 	public void TabKeysStepOverATabHiddenOnThisDevice()
 	{
 		CCStateMachine.getInstance().map = CCLevelManagerData.GetLevelById(101);
-		UnityHost.Reset();
-		InputManager.HostReset();
-		Program.Setup();
-		Application.LoadLevel("Game");
+		GameHarness.Start("Game", Path.Combine(folder, "data"), 0);
 		GameObject.Find("UI Root").transform.Find("MissionOverlay/Tabs").GetComponent<CCInfoTabManager>().fullTab[1].showIn = CCInfoTabEnum.MOBILE;
 		GameHarness.Run("frames 60", "key Alpha2", "frames 2");
 		Assert.True(Shown("UI Root/MissionOverlay/Tabs/LeaderboardTab"));

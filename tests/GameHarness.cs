@@ -36,7 +36,7 @@ public static class GameHarness
 		public override void WriteLine(string value) { Lines.Add(value); }
 	}
 
-	public static string Start(string scene = "StartMenu", string dataFolder = null)
+	public static string Start(string scene = "StartMenu", string dataFolder = null, int frames = 5)
 	{
 		UnityHost.Reset();
 		InControl.InputManager.HostReset();
@@ -44,7 +44,7 @@ public static class GameHarness
 		Environment.SetEnvironmentVariable("OBDAVIA_DATA", dataFolder);
 		Program.Setup();
 		Application.LoadLevel(scene);
-		UnityHost.Step(5);
+		UnityHost.Step(frames);
 		return dataFolder;
 	}
 
