@@ -21,6 +21,14 @@ public static class GameHarness
 		probe.Stop();
 	}
 
+	// The paths are set before any test reads them (CCFilePath keeps the first ones for the whole process).
+	[ModuleInitializer]
+	internal static void SetThePaths()
+	{
+		Environment.SetEnvironmentVariable("OBDAVIA_DATA", Path.Combine(Path.GetTempPath(), "obdavia-test-" + Guid.NewGuid().ToString("N")));
+		Program.Setup();
+	}
+
 	// The log lines as the program prints them (the scene's RemoteBrain server holds the log callback).
 	public static List<string> CaptureLog()
 	{
