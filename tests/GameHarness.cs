@@ -48,6 +48,8 @@ public static class GameHarness
 	{
 		UnityHost.Reset();
 		InControl.InputManager.HostReset();
+		// A new data folder of the test's own: nothing saved yet, whatever an earlier test left in memory.
+		if (dataFolder == null) SetSavedData();
 		dataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "obdavia-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("OBDAVIA_DATA", dataFolder);
 		Program.Setup();

@@ -7,7 +7,6 @@ public class StartTests
 	[Fact]
 	public void StartGoesFromTheMenuThroughTheWorldMapIntoLevel101WithAPlayer()
 	{
-		GameHarness.SetSavedData();
 		GameHarness.Start();
 		Assert.Equal("StartMenu", Application.loadedLevelName);
 		GameHarness.Run("click Play", "frames 100");
