@@ -29,7 +29,7 @@ public static class Program
 		string data = Environment.GetEnvironmentVariable("OBDAVIA_DATA")
 			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".obdavia");
 		Directory.CreateDirectory(data);
-		UnityHost.SetPaths(Path.Combine(root ?? ".", "002_OBDAVIA", "StreamingAssets"), data);
+		UnityHost.SetPaths(Path.Combine(root ?? ".", "OBDAVIA", "StreamingAssets"), data);
 		string platform = Environment.GetEnvironmentVariable("OBDAVIA_PLATFORM");
 		if (platform != null) UnityHost.SetPlatform(Enum.Parse<RuntimePlatform>(platform, true));
 		MapsUrl = Environment.GetEnvironmentVariable("OBDAVIA_MAPS_URL");
@@ -43,7 +43,7 @@ public static class Program
 	// The checkout's root: the folder above the program (or the current one) that holds the game's streaming assets.
 	static string FindRoot(string folder)
 	{
-		while (folder != null && !Directory.Exists(Path.Combine(folder, "002_OBDAVIA", "StreamingAssets")))
+		while (folder != null && !Directory.Exists(Path.Combine(folder, "OBDAVIA", "StreamingAssets")))
 			folder = Path.GetDirectoryName(folder);
 		return folder;
 	}

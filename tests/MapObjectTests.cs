@@ -45,7 +45,7 @@ public class MapObjectTests : IDisposable
 		}
 		map.Append("</objectgroup></map>");
 		File.WriteAllText(Path.Combine(folder, "maps", "story", "g3.tmx"), map.ToString());
-		File.Copy(Path.Combine(Repo(), "002_OBDAVIA", "StreamingAssets", "maps", "tilesets", "stoneage.png"), Path.Combine(folder, "maps", "tilesets", "stoneage.png"), true);
+		File.Copy(Path.Combine(Repo(), "OBDAVIA", "StreamingAssets", "maps", "tilesets", "stoneage.png"), Path.Combine(folder, "maps", "tilesets", "stoneage.png"), true);
 
 		GameHarness.Start("StartMenu");
 		Console.SetOut(log);
