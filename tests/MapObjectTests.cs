@@ -121,7 +121,7 @@ public class MapObjectTests : IDisposable
 	}
 
 	// Job 2: the pterodactyl boss (its lives from the map) shoots and flaps, knocks back a player it touches, flashes and loses lives when hit, and is gone at none; a trigger
-	// the player walks into wakes the dino runner (scream, metal skin, run along its target) and kills the dino nest.
+	// the player walks into wakes the dino runner (scream, metal skin, run along its target, footstep dust from then on) and kills the dino nest.
 	[Fact]
 	public void BossFightsAndDiesCreaturesWakeWhenTriggered()
 	{
@@ -149,6 +149,7 @@ public class MapObjectTests : IDisposable
 		Assert.Equal((5, false), (hit, boss.activeSelf));
 		Assert.NotNull(GameObject.Find("BossDeathParticle-Pool"));
 
+		Assert.Null(GameObject.Find("DinoFootstepParticle-Pool"));
 		GameObject.Find("Wake").SendMessage("OnTriggerEnter2D", player.GetComponent<BoxCollider2D>());
 		SkeletonAnimation dino = GameObject.Find("Dino").GetComponentInChildren<SkeletonAnimation>();
 		UnityHost.Step(2);
@@ -158,6 +159,7 @@ public class MapObjectTests : IDisposable
 		float x = GameObject.Find("Dino").transform.position.x;
 		UnityHost.Step(100);
 		Assert.Equal(new object[] { "Run", "Metal", true }, new object[] { dino.AnimationName, dino.skeleton.Skin.Name, GameObject.Find("Dino").transform.position.x > x });
+		Assert.NotNull(GameObject.Find("DinoFootstepParticle-Pool"));
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
