@@ -8,7 +8,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// Issues 6 and 8: the Game scene's GUI (HUD, mission, finish and deathmatch overlays, pause, scene transitions), played
+// The Game scene's GUI (HUD, mission, finish and deathmatch overlays, pause, scene transitions), played
 // through keys, clicks, frames and the contacts the host sends.
 public class GameGuiTests : IDisposable
 {

@@ -8,7 +8,7 @@ using InControl;
 using UnityEngine;
 using Xunit;
 
-// Issue 5 jobs 1-2 and issue 6 jobs 1-5 and 10: the Game scene's world, on maps of the test's own.
+// The Game scene's world, on maps of the test's own.
 public class GameWorldTests : IDisposable
 {
 	public void Dispose() { UnityHost.Reset(); }

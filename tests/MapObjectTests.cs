@@ -5,13 +5,13 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: the map objects (enemies, bosses and creatures, traps, switches, moving things and the camera), each placed
+// The map objects (enemies, bosses and creatures, traps, switches, moving things and the camera), each placed
 // by a map of the test's own and played in the example's Game scene through the frame loop.
 public class MapObjectTests : IDisposable
 {
 	StringWriter log = new StringWriter();
 	TextWriter console = Console.Out;
-	string folder = Path.Combine(Path.GetTempPath(), "obdavia-g3-" + Guid.NewGuid().ToString("N"));
+	string folder = Path.Combine(Path.GetTempPath(), "obdavia-map-objects-" + Guid.NewGuid().ToString("N"));
 
 	public void Dispose()
 	{
@@ -44,12 +44,12 @@ public class MapObjectTests : IDisposable
 			map.Append("</properties></object>");
 		}
 		map.Append("</objectgroup></map>");
-		File.WriteAllText(Path.Combine(folder, "maps", "story", "g3.tmx"), map.ToString());
+		File.WriteAllText(Path.Combine(folder, "maps", "story", "objects.tmx"), map.ToString());
 		File.Copy(Path.Combine(Repo(), "OBDAVIA", "StreamingAssets", "maps", "tilesets", "stoneage.png"), Path.Combine(folder, "maps", "tilesets", "stoneage.png"), true);
 
 		GameHarness.Start("StartMenu");
 		Console.SetOut(log);
-		CCStateMachine.getInstance().map = new CCLevelData("g3.tmx", folder.Replace('\\', '/') + "/maps/story/", true);
+		CCStateMachine.getInstance().map = new CCLevelData("objects.tmx", folder.Replace('\\', '/') + "/maps/story/", true);
 		Application.LoadLevel("Game");
 		GameHarness.Run("frames 60", "click ResumeButton", "frames 60");
 		return CCGameManager.GetInstance();
@@ -83,7 +83,7 @@ public class MapObjectTests : IDisposable
 		Assert.DoesNotContain("!ERROR!", log.ToString());
 	}
 
-	// Job 1: enemies turn at a wall and a ledge, see, chase and shoot at the player; the player's bullets take their lives; a dead enemy counts as
+	// Enemies turn at a wall and a ledge, see, chase and shoot at the player; the player's bullets take their lives; a dead enemy counts as
 	// the player's kill and drops its coins; a guard looks about; a flyer and a jumper move on their own.
 	[Fact]
 	public void EnemiesPatrolSpotAttackAndDieOfThePlayersBullets()
@@ -120,7 +120,7 @@ public class MapObjectTests : IDisposable
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
-	// Job 2: the pterodactyl boss (its lives from the map) shoots and flaps, knocks back a player it touches, flashes and loses lives when hit, and is gone at none; a trigger
+	// The pterodactyl boss (its lives from the map) shoots and flaps, knocks back a player it touches, flashes and loses lives when hit, and is gone at none; a trigger
 	// the player walks into wakes the dino runner (scream, metal skin, run along its target, footstep dust from then on) and kills the dino nest.
 	[Fact]
 	public void BossFightsAndDiesCreaturesWakeWhenTriggered()
@@ -163,7 +163,7 @@ public class MapObjectTests : IDisposable
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
-	// Job 3: the traps, each started by the frame loop or by the contact and trigger messages the host sends.
+	// The traps, each started by the frame loop or by the contact and trigger messages the host sends.
 	[Fact]
 	public void TrapsHurtShootFallCrumbleBounceTeleportAndSpawn()
 	{
@@ -252,7 +252,7 @@ public class MapObjectTests : IDisposable
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
-	// Job 4: the player at a switch fires to use it; its Toggle clip's event activates it and it fires its target after
+	// The player at a switch fires to use it; its Toggle clip's event activates it and it fires its target after
 	// the target's delay; a locked switch takes the matching key; a timed switch ticks and toggles back.
 	[Fact]
 	public void SwitchesToggleFireTheirTargetsTakeKeysAndToggleBack()
@@ -303,7 +303,7 @@ public class MapObjectTests : IDisposable
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
-	// Job 5: a trigger sets a platform moving along its targets (speeds, delay), puts the camera on rails, shakes it
+	// A trigger sets a platform moving along its targets (speeds, delay), puts the camera on rails, shakes it
 	// and toggles a sound; the camera follows the player before; parallax layers scroll; a particle spawner emits.
 	[Fact]
 	public void PlatformsCameraSoundsParallaxAndParticlesMove()
@@ -347,7 +347,7 @@ public class MapObjectTests : IDisposable
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
-	// Job 4's rule (CCSwitch.PlayerUseSwitch, mended): using a switch drops the players no longer at it, so its popup
+	// The switch's rule (CCSwitch.PlayerUseSwitch): using a switch drops the players no longer at it, so its popup
 	// goes once the last player there leaves.
 	[Fact]
 	public void UsingASwitchDropsPlayersNoLongerAtIt()

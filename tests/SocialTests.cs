@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// Issue 9: leaderboards, achievements, cloud save, ad-free purchase, ads and the intro, through the Google Play backend.
+// Leaderboards, achievements, cloud save, ad-free purchase, ads and the intro, through the Google Play backend.
 public class SocialTests : IDisposable
 {
 	const string AdFreeSku = "de.jaldatra.commandercool2.adfree";

@@ -7,7 +7,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: the start menu, its overlays, settings and bindings, played through clicks, keys and frames.
+// The start menu, its overlays, settings and bindings, played through clicks, keys and frames.
 public class StartMenuTests : IDisposable
 {
 	List<string> log = new List<string>();

@@ -12,7 +12,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// Issue 5 jobs 3-6: the world map, world select and counters, custom maps, saved progress and settings.
+// The world map, world select and counters, custom maps, saved progress and settings.
 public class WorldMapTests : IDisposable
 {
 	public void Dispose() { UnityHost.Reset(); }
@@ -127,21 +127,21 @@ public class WorldMapTests : IDisposable
 	{
 		string id = Guid.NewGuid().ToString("N").Substring(0, 8);
 		NewRun("StartMenu");
-		string file = Path.Combine(CCFilePath.GetCustomMapDirectory(), "g5-" + id + ".tmx");
+		string file = Path.Combine(CCFilePath.GetCustomMapDirectory(), "custom-" + id + ".tmx");
 		Directory.CreateDirectory(CCFilePath.GetCustomMapDirectory());
 		File.WriteAllText(file, MapXml("Cave " + id, "cube"));
 		try
 		{
 			GameHarness.Run("click CustomMaps", "frames 100");
 			CCCustomMapItem item = Items("CustomMaps").Single(i => i.title.text == "Cave " + id);
-			Assert.Equal("cube - g5-" + id + ".tmx", item.subtitle.text);
+			Assert.Equal("cube - custom-" + id + ".tmx", item.subtitle.text);
 			item.SendMessage("OnClick");
 			UnityHost.Step(100);
 			Assert.Equal("Game", Application.loadedLevelName);
 			CCLevelData map = CCStateMachine.getInstance().map;
 			Assert.True(map.customMap);
 			Assert.Equal(CCFilePath.GetMapXmlPath(CCMapType.CUSTOM), map.getXmlPath());
-			Assert.EndsWith("g5-" + id + ".tmx", map.GetFile());
+			Assert.EndsWith("custom-" + id + ".tmx", map.GetFile());
 
 			Application.LoadLevel("CustomMaps");
 			UnityHost.Step(5);
@@ -156,7 +156,7 @@ public class WorldMapTests : IDisposable
 	[Fact]
 	public void CustomMapsFromAUrlAreDownloadedBeforePlayAndAFailedListShowsTheFailLabel()
 	{
-		string name = "g5-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".tmx";
+		string name = "custom-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".tmx";
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
 		string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
@@ -217,7 +217,7 @@ public class WorldMapTests : IDisposable
 		}
 	}
 
-	// Issue 8 job 9: in the pause overlay's skins tab, down steps through the skins; an open one is put on the player and
+	// In the pause overlay's skins tab, down steps through the skins; an open one is put on the player and
 	// saved, one that needs more diamonds than collected shows its lock and count and is not taken.
 	[Fact]
 	public void ASkinThatNeedsMoreDiamondsThanCollectedStaysLocked()
