@@ -38,7 +38,7 @@ public class CCObjectPool : MonoBehaviour
 
     private CCPoolObject CreatePoolObject(CCPoolObject prefab, Vector2 position, Quaternion rotation)
     {
-        GameObject o = Instantiate(prefab.gameObject, position, rotation) as GameObject;
+        GameObject o = Instantiate(prefab.gameObject, position, rotation);
         o.name = prefab.gameObject.name;
         return o.GetComponent(typeof(CCPoolObject).Name) as CCPoolObject;
     }

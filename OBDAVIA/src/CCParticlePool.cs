@@ -49,7 +49,7 @@ public class CCParticlePool : MonoBehaviour
 
     private ParticleSystem InstantiateParticle(ParticleSystem prefab, Vector3 position, Quaternion rotation)
     {
-        ParticleSystem ps = Instantiate(prefab, position, rotation) as ParticleSystem;
+        ParticleSystem ps = Instantiate(prefab, position, rotation);
         // Set the particle looping mode to false.
         ps.loop = false;
         // Particle don't start with the Awake() call.

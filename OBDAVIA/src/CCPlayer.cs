@@ -205,7 +205,7 @@ using UnityEngine;
 
 		public void CollectDefaultWeapon()
 		{
-			var newWeapon = Instantiate( defaultWeapon, Vector2.zero, Quaternion.identity ) as CCWeapon;
+			var newWeapon = Instantiate( defaultWeapon, Vector2.zero, Quaternion.identity );
 			CollectWeapon( newWeapon,false );
 		}
 

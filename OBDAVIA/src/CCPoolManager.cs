@@ -116,7 +116,7 @@ public class CCPoolManager : MonoBehaviour
 
     private void CreateParticlePool(string name)
     {
-        var pool = Instantiate(particlePoolPrefab) as CCParticlePool;
+        var pool = Instantiate(particlePoolPrefab);
         pool.gameObject.transform.parent = poolsParent.transform;
         pool.gameObject.name = name;
         particlePools.Add(name, pool);
@@ -157,7 +157,7 @@ public class CCPoolManager : MonoBehaviour
 
     private void CreateAudioPool(string name)
     {
-        CCAudioPool pool = Instantiate(audioPoolPrefab) as CCAudioPool;
+        CCAudioPool pool = Instantiate(audioPoolPrefab);
         pool.gameObject.transform.parent = poolsParent.transform;
         pool.gameObject.name = name;
         audioPools.Add(name, pool);
@@ -202,7 +202,7 @@ public class CCPoolManager : MonoBehaviour
 
     private void CreateObjectPool(string name)
     {
-        var pool = Instantiate(objectPoolPrefab) as CCObjectPool;
+        var pool = Instantiate(objectPoolPrefab);
         pool.gameObject.transform.parent = poolsParent.transform;
         pool.gameObject.name = name;
         objectPools.Add(name, pool);
