@@ -112,7 +112,7 @@ public class CCLevelManagerData
         for (int i = 0; i < CCLevelManagerData.episodes.Count; i++)
         {
             CCEpisodeData cCEpisodeData = CCLevelManagerData.episodes[i];
-            if ((object)cCEpisodeData == (object)CCLevelManagerData.currentEpisode)
+            if (cCEpisodeData == CCLevelManagerData.currentEpisode)
             {
                 return cCEpisodeData;
             }

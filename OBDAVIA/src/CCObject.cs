@@ -82,7 +82,7 @@ public class CCObject : CCReflection, CCPoolObject {
 	}
 
 	public void Setup(CCMapObject mapObject) {
-		Setup(new Vector2(mapObject.x, mapObject.y), new Vector2(mapObject.width, mapObject.height), mapObject.properties, (float) mapObject.map.tileWidth, mapObject.type);
+		Setup(new Vector2(mapObject.x, mapObject.y), new Vector2(mapObject.width, mapObject.height), mapObject.properties, mapObject.map.tileWidth, mapObject.type);
 	}
 
 	public void Setup(Vector2 position, Vector2 size, Hashtable properties, float tileSize, string type = "") {

@@ -127,7 +127,7 @@ public class CCPterodactylBoss : CCMovablePlatform
 			// For example, starting at 30 lives and taking 3 damage gives 27 lives and 0.9, so the
 			// flash interval is 0.215, speedOffset is 0.3 and the shoot interval is 0.97; near 0
 			// lives these approach 0.125, 3 and 0.25.
-			float percentage = (float)lives / (float)startLives;
+			float percentage = (float)lives / startLives;
             flashInterval = 0.125f + 0.1f * percentage;
             InvokeRepeating("Flash", 0, flashInterval);
 			speedOffset = 3 - 3 * percentage;
