@@ -205,18 +205,18 @@ public class CCLevelData
     /// </summary>
     public int GetIdWithinEpisode()
     {
-        string a = this.episodeName;
-        if (a != null)
+        string episode = this.episodeName;
+        if (episode != null)
         {
-            if (a == "StoneAge")
+            if (episode == "StoneAge")
             {
                 return this.globalIndex - 100;
             }
-            if (a == "Pirates")
+            if (episode == "Pirates")
             {
                 return this.globalIndex - 200;
             }
-            if (a == "Future")
+            if (episode == "Future")
             {
                 return this.globalIndex - 300;
             }

@@ -22,10 +22,10 @@ public class CCLevelManagerData
     static CCLevelManagerData()
     {
         CCLevelManagerData.episodes = new List<CCEpisodeData>();
-        CCEpisodeData cCEpisodeData = new CCEpisodeData("StoneAge", 100, 101, 34);
+        CCEpisodeData episode = new CCEpisodeData("StoneAge", 100, 101, 34);
         // Only every fifth level from 105 to 130 gets thresholds, for example 120 needs 19
         // missions and 8 diamonds. All other levels keep 0 and 0, so counts never lock them.
-        cCEpisodeData.GetLevels().ForEach(delegate (CCLevelData levelData)
+        episode.GetLevels().ForEach(delegate (CCLevelData levelData)
         {
             if (levelData.GetGlobalId() == 105)
             {
@@ -58,7 +58,7 @@ public class CCLevelManagerData
                 levelData.requiredMissions = 30;
             }
         });
-        CCLevelManagerData.episodes.Add(cCEpisodeData);
+        CCLevelManagerData.episodes.Add(episode);
         // Order is episode order, then each episode's level order, so GetAllLevels()[0] is the
         // fallback level used elsewhere.
         CCLevelManagerData.allLevels = new List<CCLevelData>();
@@ -111,10 +111,10 @@ public class CCLevelManagerData
     {
         for (int i = 0; i < CCLevelManagerData.episodes.Count; i++)
         {
-            CCEpisodeData cCEpisodeData = CCLevelManagerData.episodes[i];
-            if (cCEpisodeData == CCLevelManagerData.currentEpisode)
+            CCEpisodeData episode = CCLevelManagerData.episodes[i];
+            if (episode == CCLevelManagerData.currentEpisode)
             {
-                return cCEpisodeData;
+                return episode;
             }
         }
         return CCLevelManagerData.episodes[0];
