@@ -321,9 +321,9 @@ using UnityEngine;
 				float minValue = 0.2f;
 				float maxValue = 1.5f;
 				
-				float index = ((value - minValue) * (maxValue - minValue)) / (maxHSpeed - minValue) + minValue;
+				float animationSpeed = ((value - minValue) * (maxValue - minValue)) / (maxHSpeed - minValue) + minValue;
 				
-				animator.speed = index; 
+				animator.speed = animationSpeed; 
 			}
 			else
 			{
