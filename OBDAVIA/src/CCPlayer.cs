@@ -205,7 +205,7 @@ using UnityEngine;
 
 		public void CollectDefaultWeapon()
 		{
-			var newWeapon = Instantiate( defaultWeapon, Vector2.zero, Quaternion.identity ) as CCWeapon;
+			var newWeapon = Instantiate( defaultWeapon, Vector2.zero, Quaternion.identity );
 			CollectWeapon( newWeapon,false );
 		}
 
@@ -321,9 +321,9 @@ using UnityEngine;
 				float minValue = 0.2f;
 				float maxValue = 1.5f;
 				
-				float index = ((value - minValue) * (maxValue - minValue)) / (maxHSpeed - minValue) + minValue;
+				float animationSpeed = ((value - minValue) * (maxValue - minValue)) / (maxHSpeed - minValue) + minValue;
 				
-				animator.speed = index; 
+				animator.speed = animationSpeed; 
 			}
 			else
 			{
