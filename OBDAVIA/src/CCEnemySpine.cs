@@ -1,5 +1,5 @@
 /*
- * Mirrors an Animator's current state onto a Spine skeleton. Each frame, Update asks _A whether
+ * Mirrors an Animator's current state onto a Spine skeleton. Each frame, Update asks EnteredState whether
  * layer 0 of the Animator has just entered a state whose name matches one of the skeleton's
  * animations; if so, it switches the Spine animation and sets its loop flag. Spine callbacks
  * registered in Start report back to the enemy: a completed Attack ends the attack on CCEnemy, and
@@ -16,7 +16,7 @@ public class CCEnemySpine : MonoBehaviour
 	public SkeletonAnimation skeletonAnimation;
     private Animator animator;
 	/// <summary>
-	/// Holds the last name _A returned true for, so each switch happens once rather than on every
+	/// Holds the last name EnteredState returned true for, so each switch happens once rather than on every
 	/// frame the state stays active.
 	/// </summary>
 	private string currentAnimation;
@@ -66,14 +66,14 @@ public class CCEnemySpine : MonoBehaviour
     public void Update()
     {        
 
-        if(_A("Walk"))
+        if(EnteredState("Walk"))
         {
             skeletonAnimation.loop = true;
             skeletonAnimation.AnimationName = "Walk"; 
         }
-        else if(_A("Attack"))
+        else if(EnteredState("Attack"))
         {
-            // Runs only on the frame the Attack state is entered, because _A returns true once per
+            // Runs only on the frame the Attack state is entered, because EnteredState returns true once per
             // change of state.
             GetComponent<CCEnemy>().StartAttacking();
             skeletonAnimation.loop = loopAttack;
@@ -81,12 +81,12 @@ public class CCEnemySpine : MonoBehaviour
 
            
         }
-        else if(_A("Run"))
+        else if(EnteredState("Run"))
         {
             skeletonAnimation.loop = true;
             skeletonAnimation.AnimationName = "Run"; 
         }
-        else if(_A("Idle"))
+        else if(EnteredState("Idle"))
         {
             skeletonAnimation.loop = true;
             skeletonAnimation.AnimationName = "Idle"; 
@@ -96,19 +96,19 @@ public class CCEnemySpine : MonoBehaviour
 
 
 
-    public bool _A(string n)
+    public bool EnteredState(string stateName)
     {
         // An Animator state with no matching Spine animation is ignored, and the current animation
         // keeps playing.
-        bool hasAnimation = skeletonAnimation.skeleton.data.FindAnimation(n) != null;
+        bool hasAnimation = skeletonAnimation.skeleton.data.FindAnimation(stateName) != null;
 
-        if(hasAnimation && currentAnimation != n)
+        if(hasAnimation && currentAnimation != stateName)
         {
-            bool inTransition = animator.GetCurrentAnimatorStateInfo(0).IsName(n);
+            bool inState = animator.GetCurrentAnimatorStateInfo(0).IsName(stateName);
 
-            if(inTransition)
+            if(inState)
             {
-                currentAnimation = n;
+                currentAnimation = stateName;
                 return true;
             }
         };
