@@ -10,7 +10,7 @@ public class CCEpisodeData {
 	public CCEpisodeData(string name, int episodeId, int firstLevelId, int mapCount) {
 		this.name = name;
 		this.episodeId = episodeId;
-		this.lastLevelId = firstLevelId;
+		this.nextFreeLevelId = firstLevelId;
 		this.mapCount = mapCount;
 		CreateLevels();
 	}
@@ -65,8 +65,8 @@ public class CCEpisodeData {
 		return diamondsCollected;
 	}
 
-	private int lastLevelId;
+	private int nextFreeLevelId;
 	private int GetNextFreeLevelId() {
-		return this.lastLevelId++;
+		return this.nextFreeLevelId++;
 	}
 }
