@@ -287,8 +287,8 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 	public void UpdateGameModeDeathmatch()
 	{
 		var playerLayer = LayerMask.NameToLayer("PlayerHittable");
-		var hittableLayer = LayerMask.NameToLayer("PlayerBullet");
-		Physics2D.IgnoreLayerCollision(playerLayer, hittableLayer, false);
+		var bulletLayer = LayerMask.NameToLayer("PlayerBullet");
+		Physics2D.IgnoreLayerCollision(playerLayer, bulletLayer, false);
 
 		if (!paused)
 		{
@@ -319,8 +319,8 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 	public void GameModeNormal()
 	{
 		var playerLayer = LayerMask.NameToLayer("PlayerHittable");
-		var hittableLayer = LayerMask.NameToLayer("PlayerBullet");
-		Physics2D.IgnoreLayerCollision(playerLayer, hittableLayer);
+		var bulletLayer = LayerMask.NameToLayer("PlayerBullet");
+		Physics2D.IgnoreLayerCollision(playerLayer, bulletLayer);
 
 		if (firstStart)
 		{
@@ -655,9 +655,9 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
             
             Debug.Log("Float time " + timeBest + " int time " + prefTimeInt);
 
-            string leadboardId = GetLeadboardName();
-	        Debug.Log("SAVE TIME LEADERBOARDID:" + leadboardId);
-            if (leadboardId != string.Empty)
+            string leaderboardName = GetLeadboardName();
+	        Debug.Log("SAVE TIME LEADERBOARDID:" + leaderboardName);
+            if (leaderboardName != string.Empty)
             {
                 try
                 {
@@ -665,7 +665,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
                     // The score is uploaded only inside the callback, after the lookup reports the
                     // leaderboard was found or created.
                     SocialManager.socialFeatures.getLeaderBoard()
-                        .FindOrCreateLeaderboard(leadboardId, (bool foundLeadboard) =>
+                        .FindOrCreateLeaderboard(leaderboardName, (bool foundLeadboard) =>
                         {
                             Debug.Log("CALLBACK:" + foundLeadboard);
                             if (foundLeadboard)
