@@ -156,12 +156,12 @@ public class CCGooglePlayLeaderBoard : CCLeaderboard
     {
         Action loadAction = delegate
         {
-            GPLeaderBoard gPLeaderBoard;
-            if (GooglePlayManager.Instance.leaderBoards.TryGetValue(this.currentLeaderBoardId, out gPLeaderBoard))
+            GPLeaderBoard leaderBoard;
+            if (GooglePlayManager.Instance.leaderBoards.TryGetValue(this.currentLeaderBoardId, out leaderBoard))
             {
-                List<GPScore> scoresList = gPLeaderBoard.GetScoresList(GPBoardTimeSpan.ALL_TIME, GPCollectionType.FRIENDS);
+                List<GPScore> scoresList = leaderBoard.GetScoresList(GPBoardTimeSpan.ALL_TIME, GPCollectionType.FRIENDS);
                 List<CCLeaderboardInfo> list = new List<CCLeaderboardInfo>();
-                GooglePlayerTemplate googlePlayerTemplate = GooglePlayManager.Instance.player;
+                GooglePlayerTemplate signedInPlayer = GooglePlayManager.Instance.player;
                 using (List<GPScore>.Enumerator enumerator = scoresList.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
@@ -178,7 +178,7 @@ public class CCGooglePlayLeaderBoard : CCLeaderboard
                         GooglePlayerTemplate playerById = GooglePlayManager.Instance.GetPlayerById(current.playerId);
                         if (playerById != null)
                         {
-                            if (playerById.playerId.Equals(googlePlayerTemplate.playerId))
+                            if (playerById.playerId.Equals(signedInPlayer.playerId))
                             {
                                 continue;
                             }
@@ -210,10 +210,10 @@ public class CCGooglePlayLeaderBoard : CCLeaderboard
     {
         Action loadAction = delegate
         {
-            GPLeaderBoard gPLeaderBoard;
-            if (GooglePlayManager.Instance.leaderBoards.TryGetValue(this.currentLeaderBoardId, out gPLeaderBoard))
+            GPLeaderBoard leaderBoard;
+            if (GooglePlayManager.Instance.leaderBoards.TryGetValue(this.currentLeaderBoardId, out leaderBoard))
             {
-                GPScore score = gPLeaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+                GPScore score = leaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
                 if (score != null)
                 {
                     onCompleted((int)score.score);
@@ -235,10 +235,10 @@ public class CCGooglePlayLeaderBoard : CCLeaderboard
     {
         Action loadAction = delegate
         {
-            GPLeaderBoard gPLeaderBoard;
-            if (GooglePlayManager.Instance.leaderBoards.TryGetValue(this.currentLeaderBoardId, out gPLeaderBoard))
+            GPLeaderBoard leaderBoard;
+            if (GooglePlayManager.Instance.leaderBoards.TryGetValue(this.currentLeaderBoardId, out leaderBoard))
             {
-                GPScore currentPlayerScore = gPLeaderBoard.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+                GPScore currentPlayerScore = leaderBoard.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
                 if (currentPlayerScore != null)
                 {
                     if (currentPlayerScore.score == -1 || currentPlayerScore.rank == -1)
@@ -247,20 +247,20 @@ public class CCGooglePlayLeaderBoard : CCLeaderboard
                     }
                     else
                     {
-                        CCLeaderboardInfo cCLeaderboardInfo = new CCLeaderboardInfo();
-                        cCLeaderboardInfo.score = (int)currentPlayerScore.score;
-                        cCLeaderboardInfo.rank = currentPlayerScore.rank;
+                        CCLeaderboardInfo info = new CCLeaderboardInfo();
+                        info.score = (int)currentPlayerScore.score;
+                        info.rank = currentPlayerScore.rank;
                         GooglePlayerTemplate playerById = GooglePlayManager.Instance.GetPlayerById(currentPlayerScore.playerId);
                         if (playerById != null)
                         {
-                            cCLeaderboardInfo.name = playerById.name;
-                            cCLeaderboardInfo.avatar = playerById.image;
+                            info.name = playerById.name;
+                            info.avatar = playerById.image;
                         }
                         else
                         {
-                            cCLeaderboardInfo.name = "Unknown";
+                            info.name = "Unknown";
                         }
-                        onCompleted(cCLeaderboardInfo);
+                        onCompleted(info);
                     }
                 }
             }
