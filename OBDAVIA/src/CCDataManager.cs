@@ -281,16 +281,16 @@ public static class CCDataManager
         string val = Load(key);
 
         // Zero or a negative stored time counts as unset; for example a saved "0" loads as 99.99.
-        float defaultTime = 99.99f;
+        float minTime = 99.99f;
         if (val != null)
         {
-            defaultTime = float.Parse(val);
-            if (defaultTime <= 0)
+            minTime = float.Parse(val);
+            if (minTime <= 0)
             {
-                defaultTime = 99.99f;
+                minTime = 99.99f;
             }
         }
-        return defaultTime;
+        return minTime;
     }
     #endregion
 
