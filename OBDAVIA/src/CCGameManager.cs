@@ -328,8 +328,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 			var skip = CCDataManager.LoadSkipMenu();
 			if (!skip && !skipMenu)
 			{
-				CCGuiManager guiManager = CCGuiManager.GetInstance();
-				guiManager.OpenMissionOverlay();
+				CCGuiManager.GetInstance().OpenMissionOverlay();
 			}
 			else
 			{
@@ -356,8 +355,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 	/// </summary>
 	public void SetFixedCameraPosition(bool center = true)
 	{
-		var cameraFollow = gameCamera.GetComponent<CCCameraFollow>();
-		cameraFollow.fixedPosition = true;
+		gameCamera.GetComponent<CCCameraFollow>().fixedPosition = true;
 	}
 
 	/// <summary>
@@ -385,8 +383,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
             SaveDiamond(map.GetHash());
 			ShowTimeAndCoins(map.GetHash());
 			
-            CCGuiManager guiManager = CCGuiManager.GetInstance();
-			guiManager.OpenFinishOverlay();
+            CCGuiManager.GetInstance().OpenFinishOverlay();
 
             // More than one player means the story level was played together.
             if (playerList.Count > 1)
@@ -448,8 +445,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 		}
 		if (gameMode == GameMode.DEATHMATCH)
 		{
-			CCGuiManager guiManager = CCGuiManager.GetInstance();
-			guiManager.OpenMultiplayerFinishOverlay();
+			CCGuiManager.GetInstance().OpenMultiplayerFinishOverlay();
 		}
 	}
 
@@ -787,8 +783,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
                         }
                         else
                         {
-                            CCStateMachine stateMachine = CCStateMachine.getInstance();
-                            stateMachine.map = nextMap;
+                            CCStateMachine.getInstance().map = nextMap;
                             CCLevelManagerData.SetLastSelectedLevel(nextMap.GetHash());
                             TransitionManager.GetInstance().LoadGame();
                         }
@@ -889,8 +884,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 
 	public void LoadingMap()
 	{
-        CCGuiManager guiManager = CCGuiManager.GetInstance();
-		guiManager.ShowLoadingOverlay();
+        CCGuiManager.GetInstance().ShowLoadingOverlay();
 	}
 
 	/// <summary>
@@ -974,8 +968,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 		CCGuiManager.GetInstance().ShowMaxCoinsCount(missions[1] as CCMissionCoinMin);
 		allObjects = FindObjectsOfType<CCReflection>();
 
-        CCGuiManager guiManager = CCGuiManager.GetInstance();
-		guiManager.HideLoadingOverlay();
+        CCGuiManager.GetInstance().HideLoadingOverlay();
 	}
 
 	/// <summary>
@@ -1168,8 +1161,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
             }
         }
 
-        var itemGrid = CCGuiManager.GetInstance().GetItemGrid();
-        itemGrid.UpdateItem(keyType, amount);
+        CCGuiManager.GetInstance().GetItemGrid().UpdateItem(keyType, amount);
     }
 
     public bool PlayerHasRightKey(CCKey.KeyType keyType)
