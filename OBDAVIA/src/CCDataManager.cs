@@ -61,8 +61,7 @@ public static class CCDataManager
             // Cloud save is tried first; a NotImplementedException is caught and logged, but any
             // other exception escapes the static constructor, and every later use of the class
             // then throws TypeInitializationException.
-            CCCloudSave cloudSave = SocialManager.socialFeatures.getCloudSave();
-            jsonData = cloudSave.load();
+            jsonData = SocialManager.socialFeatures.getCloudSave().load();
         }
         catch (System.NotImplementedException e)
         {
@@ -75,8 +74,7 @@ public static class CCDataManager
             jsonData = PlayerPrefs.GetString("DataJson");
         }
 
-        JSONObject jsonObject = JSONObject.Create(jsonData);
-        Dictionary<string, string> loadedData = jsonObject.ToDictionary();
+        Dictionary<string, string> loadedData = JSONObject.Create(jsonData).ToDictionary();
 
         // If nothing is found or nothing parses into entries, the empty dictionary from above is
         // kept.
@@ -303,8 +301,7 @@ public static class CCDataManager
     public static string LoadSkinForPlayer(int player)
     {
         string key = string.Format(playerSkin, player);
-        string val = Load(key);
-        return val;
+        return Load(key);
     }
 
     public static void SaveSetting(string setting, int value)
@@ -322,8 +319,7 @@ public static class CCDataManager
     public static string LoadControllerForPlayer(int player)
     {
         string key = string.Format(playerControllerKey, player);
-        string val = Load(key);
-        return val;
+        return Load(key);
     }
 
     public static void ClearControllerForPlayer()
