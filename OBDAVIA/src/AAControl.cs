@@ -11,8 +11,7 @@ public class AAControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	    if(Application.isConsolePlatform) {
-	        Antialiasing aa = gameObject.GetComponent<Antialiasing>();
-            aa.enabled = true;
+	        gameObject.GetComponent<Antialiasing>().enabled = true;
 	    }
 	}
 	

@@ -73,8 +73,7 @@ public class CCEnemyBehavior : CCReflection {
         x *= Mathf.Abs( transform.localScale.x );
         y *= Mathf.Abs( transform.localScale.y );
 
-        Vector2 raycastTransformed = RaycastStartTransform.rotation * new Vector2(x, y);
-        return raycastTransformed;
+        return RaycastStartTransform.rotation * new Vector2(x, y);
     }
 
     public virtual void

@@ -135,8 +135,7 @@ public class CCGuiManager : MonoBehaviour, CCInfoOverlayListener {
 		// Formats the time as minutes:seconds with two-digit seconds, so 125.7 s shows as "2:05".
 		// At 100 minutes or more the label is no longer updated and keeps its last text.
 		if(((int)(timeElapsed/60)) < 100){
-			string textTime = ((int)(timeElapsed/60)) + ":" + ((((int)timeElapsed%60) < 10) ? "0" +((int)timeElapsed%60) : ((int)timeElapsed%60).ToString());
-			time.text = textTime; 			
+			time.text = ((int)(timeElapsed/60)) + ":" + ((((int)timeElapsed%60) < 10) ? "0" +((int)timeElapsed%60) : ((int)timeElapsed%60).ToString());
 		}
 	}
 	
