@@ -51,7 +51,6 @@ public class CCFootstepSound : MonoBehaviour {
 	bool IsGrounded()
 	{
 		Vector2 position = (Vector2)transform.position;
-        Vector2 groundcheck = (Vector2)transform.TransformPoint(groundCheck);
 		
         RaycastHit2D[] hits = Physics2D.RaycastAll(position, Vector2.up, groundCheck.y, whatIsGround.value);
 		for( int i = 0; i < hits.Length; i++ )
@@ -80,7 +79,6 @@ public class CCFootstepSound : MonoBehaviour {
 	
 	void OnDrawGizmos() {
         Vector2 position = (Vector2)transform.position;
-        Vector2 groundcheck = (Vector2)transform.TransformPoint(groundCheck);
 		Gizmos.DrawRay(position, new Vector2(0, groundCheck.y));
     }
 	
