@@ -71,7 +71,7 @@ public class CCAudioPool :MonoBehaviour{
         if (ccAudio != null)
         {
             // Create an object and retrieve the properties.
-            ccAudio = Object.Instantiate(ccAudio) as GameObject;
+            ccAudio = Object.Instantiate(ccAudio);
             CCAudioSource ccAudioSource = ccAudio.GetComponent<CCAudioSource>();
             ccAudioSource.GetAudioSource().clip = clip;
             return ccAudioSource;

@@ -196,7 +196,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 		{
 			if (parallax[i].name == name)
 			{
-				var go = Instantiate(parallax[i]) as GameObject;
+				var go = Instantiate(parallax[i]);
 				go.transform.parent = gameCamera.transform;
 				go.SetActive(true);
 			}
@@ -992,7 +992,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
         // The position is found before the new player exists, so outside deathmatch the player
         // appears above a teammate who is already alive.
         Vector2 spawnPosition = this.FindPlayerSpawnPosition();
-		var go = Instantiate(playerSpinePrefab, spawnPosition, Quaternion.identity) as GameObject;
+		var go = Instantiate(playerSpinePrefab, spawnPosition, Quaternion.identity);
         go.transform.parent = poolManager.getDefaultPoolObjectParent();
 		go.name = playerSpinePrefab.name + "-" + (playerList.Count + 1);
 		var player = go.GetComponent<CCPlayer>();

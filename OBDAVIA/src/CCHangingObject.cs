@@ -91,7 +91,7 @@ public class CCHangingObject : CCObject {
 
     GameObject createChild(GameObject prefab)
     {
-        GameObject child = Instantiate(prefab, getNewPrefabPosition(prefab), transform.rotation) as GameObject;
+        GameObject child = Instantiate(prefab, getNewPrefabPosition(prefab), transform.rotation);
         child.transform.SetParent(transform);
         child.GetComponent<Rigidbody2D>().isKinematic = false;
         return child;
