@@ -196,7 +196,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 		{
 			if (parallax[i].name == name)
 			{
-				var go = Instantiate(parallax[i]) as GameObject;
+				var go = Instantiate(parallax[i]);
 				go.transform.parent = gameCamera.transform;
 				go.SetActive(true);
 			}
@@ -287,8 +287,8 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 	public void UpdateGameModeDeathmatch()
 	{
 		var playerLayer = LayerMask.NameToLayer("PlayerHittable");
-		var hittableLayer = LayerMask.NameToLayer("PlayerBullet");
-		Physics2D.IgnoreLayerCollision(playerLayer, hittableLayer, false);
+		var bulletLayer = LayerMask.NameToLayer("PlayerBullet");
+		Physics2D.IgnoreLayerCollision(playerLayer, bulletLayer, false);
 
 		if (!paused)
 		{
@@ -319,8 +319,8 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 	public void GameModeNormal()
 	{
 		var playerLayer = LayerMask.NameToLayer("PlayerHittable");
-		var hittableLayer = LayerMask.NameToLayer("PlayerBullet");
-		Physics2D.IgnoreLayerCollision(playerLayer, hittableLayer);
+		var bulletLayer = LayerMask.NameToLayer("PlayerBullet");
+		Physics2D.IgnoreLayerCollision(playerLayer, bulletLayer);
 
 		if (firstStart)
 		{
@@ -328,8 +328,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 			var skip = CCDataManager.LoadSkipMenu();
 			if (!skip && !skipMenu)
 			{
-				CCGuiManager guiManager = CCGuiManager.GetInstance();
-				guiManager.OpenMissionOverlay();
+				CCGuiManager.GetInstance().OpenMissionOverlay();
 			}
 			else
 			{
@@ -356,8 +355,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 	/// </summary>
 	public void SetFixedCameraPosition(bool center = true)
 	{
-		var cameraFollow = gameCamera.GetComponent<CCCameraFollow>();
-		cameraFollow.fixedPosition = true;
+		gameCamera.GetComponent<CCCameraFollow>().fixedPosition = true;
 	}
 
 	/// <summary>
@@ -385,8 +383,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
             SaveDiamond(map.GetHash());
 			ShowTimeAndCoins(map.GetHash());
 			
-            CCGuiManager guiManager = CCGuiManager.GetInstance();
-			guiManager.OpenFinishOverlay();
+            CCGuiManager.GetInstance().OpenFinishOverlay();
 
             // More than one player means the story level was played together.
             if (playerList.Count > 1)
@@ -448,8 +445,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 		}
 		if (gameMode == GameMode.DEATHMATCH)
 		{
-			CCGuiManager guiManager = CCGuiManager.GetInstance();
-			guiManager.OpenMultiplayerFinishOverlay();
+			CCGuiManager.GetInstance().OpenMultiplayerFinishOverlay();
 		}
 	}
 
@@ -655,9 +651,9 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
             
             Debug.Log("Float time " + timeBest + " int time " + prefTimeInt);
 
-            string leadboardId = GetLeadboardName();
-	        Debug.Log("SAVE TIME LEADERBOARDID:" + leadboardId);
-            if (leadboardId != string.Empty)
+            string leaderboardName = GetLeadboardName();
+	        Debug.Log("SAVE TIME LEADERBOARDID:" + leaderboardName);
+            if (leaderboardName != string.Empty)
             {
                 try
                 {
@@ -665,7 +661,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
                     // The score is uploaded only inside the callback, after the lookup reports the
                     // leaderboard was found or created.
                     SocialManager.socialFeatures.getLeaderBoard()
-                        .FindOrCreateLeaderboard(leadboardId, (bool foundLeadboard) =>
+                        .FindOrCreateLeaderboard(leaderboardName, (bool foundLeadboard) =>
                         {
                             Debug.Log("CALLBACK:" + foundLeadboard);
                             if (foundLeadboard)
@@ -787,8 +783,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
                         }
                         else
                         {
-                            CCStateMachine stateMachine = CCStateMachine.getInstance();
-                            stateMachine.map = nextMap;
+                            CCStateMachine.getInstance().map = nextMap;
                             CCLevelManagerData.SetLastSelectedLevel(nextMap.GetHash());
                             TransitionManager.GetInstance().LoadGame();
                         }
@@ -889,8 +884,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 
 	public void LoadingMap()
 	{
-        CCGuiManager guiManager = CCGuiManager.GetInstance();
-		guiManager.ShowLoadingOverlay();
+        CCGuiManager.GetInstance().ShowLoadingOverlay();
 	}
 
 	/// <summary>
@@ -974,8 +968,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
 		CCGuiManager.GetInstance().ShowMaxCoinsCount(missions[1] as CCMissionCoinMin);
 		allObjects = FindObjectsOfType<CCReflection>();
 
-        CCGuiManager guiManager = CCGuiManager.GetInstance();
-		guiManager.HideLoadingOverlay();
+        CCGuiManager.GetInstance().HideLoadingOverlay();
 	}
 
 	/// <summary>
@@ -999,7 +992,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
         // The position is found before the new player exists, so outside deathmatch the player
         // appears above a teammate who is already alive.
         Vector2 spawnPosition = this.FindPlayerSpawnPosition();
-		var go = Instantiate(playerSpinePrefab, spawnPosition, Quaternion.identity) as GameObject;
+		var go = Instantiate(playerSpinePrefab, spawnPosition, Quaternion.identity);
         go.transform.parent = poolManager.getDefaultPoolObjectParent();
 		go.name = playerSpinePrefab.name + "-" + (playerList.Count + 1);
 		var player = go.GetComponent<CCPlayer>();
@@ -1168,8 +1161,7 @@ public class CCGameManager : MonoBehaviour, CCInfoOverlayListener
             }
         }
 
-        var itemGrid = CCGuiManager.GetInstance().GetItemGrid();
-        itemGrid.UpdateItem(keyType, amount);
+        CCGuiManager.GetInstance().GetItemGrid().UpdateItem(keyType, amount);
     }
 
     public bool PlayerHasRightKey(CCKey.KeyType keyType)
