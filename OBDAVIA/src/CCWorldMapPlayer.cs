@@ -4,7 +4,7 @@
  * horizontal movement turns the avatar. Standing still long enough switches it to Idle.
  */
 using UnityEngine;
-using GalraDor.CocoroboLibrary;
+using Spine.Unity;
 
 public class CCWorldMapPlayer : MonoBehaviour {
     private bool facingRight = true;
