@@ -73,10 +73,10 @@ public class CCReflection : MonoBehaviour {
 						field.SetValue(this, value == "true");
 						break;
 					case "System.Single":
-						field.SetValue(this, (Single) float.Parse(value, new System.Globalization.CultureInfo("en-US", false)));
+						field.SetValue(this, float.Parse(value, new System.Globalization.CultureInfo("en-US", false)));
 						break;
 					case "System.Int32":
-						field.SetValue(this, (Int32) int.Parse(value));
+						field.SetValue(this, int.Parse(value));
 						break;
 				case "UnityEngine.Vector2":
 					var values = value.Split(new char[1] {','});									

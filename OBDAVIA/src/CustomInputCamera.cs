@@ -168,7 +168,7 @@ public class CustomInputCamera : MonoBehaviour
 			ReleaseMove(); //reset
 		}
 
-		if ((bool)keyboardActions.move) 
+		if (keyboardActions.move) 
 		{
 			MoveTwoAxis(keyboardActions.move);
 		}
@@ -178,7 +178,7 @@ public class CustomInputCamera : MonoBehaviour
 			ReleaseMove(); //reset
 		}
 		
-		if ((bool)gamepadActions.move) 
+		if (gamepadActions.move) 
 		{
 			MoveTwoAxis(gamepadActions.move);
 		}
