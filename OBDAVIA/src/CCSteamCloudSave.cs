@@ -21,7 +21,7 @@ public class CCSteamCloudSave : CCCloudSave
         {
             var bytes = new byte[Encoding.UTF8.GetByteCount(json)];
             Encoding.UTF8.GetBytes(json, 0, json.Length, bytes, 0);
-            var result = SteamRemoteStorage.FileWrite("ccsavegame.dat", bytes, bytes.Length);
+            SteamRemoteStorage.FileWrite("ccsavegame.dat", bytes, bytes.Length);
         }
     }
 }

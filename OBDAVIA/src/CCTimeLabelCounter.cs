@@ -35,8 +35,7 @@ public class CCTimeLabelCounter : CCLabelCounter {
 			millisString += millisecond;
 		}
 		
-		string time = minutes + ":" + secondsString + "." + millisString;
-		return time;
+		return minutes + ":" + secondsString + "." + millisString;
 	}
 
 }

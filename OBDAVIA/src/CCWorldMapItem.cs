@@ -98,8 +98,7 @@ public class CCWorldMapItem : MonoBehaviour
 	/// </summary>
 	public void Load()
 	{
-		CCLevelData level = CCLevelManagerData.GetLevelById(id);
-		levelData = level;
+		levelData = CCLevelManagerData.GetLevelById(id);
 	}
 
 

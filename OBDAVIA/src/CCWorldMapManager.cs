@@ -300,7 +300,6 @@ public class CCWorldMapManager : MonoBehaviour {
     
 
 	void StartActiveMap(){
-		CCWorldMapItem activeMap = this.activeMap;
 		StartMap(activeMap);
 	}
 

@@ -7,8 +7,7 @@ public partial class CCXboxOneCloudSave
 
 	public string load()
 	{
-		string json = XboxConnectedStorage.Read(saveName);
-		return json ?? string.Empty;
+		return XboxConnectedStorage.Read(saveName) ?? string.Empty;
 	}
 
 	public void save(string json)

@@ -29,9 +29,7 @@ public class UpdateColor : MonoBehaviour
 
 	private void Update()
 	{
-		float deltatime = Time.deltaTime;
-
-		prevLerp += colorLerpSpeed * deltatime;
+		prevLerp += colorLerpSpeed * Time.deltaTime;
 		float currentLerp = Mathf.Sin(prevLerp);
 		// Squaring the sine keeps the blend between 0 and 1; at speed 1 it reaches targetColor
 		// after about 1.57 seconds.
