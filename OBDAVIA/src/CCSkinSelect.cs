@@ -43,7 +43,7 @@ public class CCSkinSelect : MonoBehaviour, CCPlayerInputListener
 	public void FillGrid()
 	{
 		string name = CCDataManager.LoadSkinForPlayer(playerIndex);
-		Transform temp = null;
+		Transform savedSkinItem = null;
 
 		//Get data of available and achieved skins
 		CCSkinData[] skins = CCSkinManager.Instance._Skins;
@@ -63,7 +63,7 @@ public class CCSkinSelect : MonoBehaviour, CCPlayerInputListener
 				item._SkinData = skin;
 
 				if(name == skin._Name) {
-					temp = newItem.transform;
+					savedSkinItem = newItem.transform;
 					// Remembering the index lets ChangeSkin step from the saved skin rather than
 					// from the first.
 					currentActiveSkin = i;
@@ -74,8 +74,8 @@ public class CCSkinSelect : MonoBehaviour, CCPlayerInputListener
 		//grid resize
 		grid.Reposition();
 		gridFilled = true;
-		if(temp != null) {
-			scrollView.centerOnChild.CenterOn(temp);
+		if(savedSkinItem != null) {
+			scrollView.centerOnChild.CenterOn(savedSkinItem);
 		}
 	}
 
@@ -94,9 +94,9 @@ public class CCSkinSelect : MonoBehaviour, CCPlayerInputListener
 			
 			// This relies on the grid's children being in the same order as the skins array, as
 			// FillGrid creates them.
-			Transform temp = grid.GetChild(currentActiveSkin);
-			if(temp != null && scrollView != null) {
-				scrollView.centerOnChild.CenterOn(temp);
+			Transform activeSkinItem = grid.GetChild(currentActiveSkin);
+			if(activeSkinItem != null && scrollView != null) {
+				scrollView.centerOnChild.CenterOn(activeSkinItem);
 			}
 		}
 	}

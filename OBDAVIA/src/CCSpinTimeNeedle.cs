@@ -18,10 +18,10 @@ public class CCSpinTimeNeedle : MonoBehaviour {
 		if(timeDelta > 1) {
 			// Subtracting 1 instead of resetting keeps the fractional remainder for the next tick.
 			timeDelta -= 1;
-			Transform rotation = gameObject.transform;
-			Vector3 euler = rotation.rotation.eulerAngles; 
+			Transform needle = gameObject.transform;
+			Vector3 euler = needle.rotation.eulerAngles; 
 			euler.z -= 6;
-			rotation.rotation = Quaternion.Euler(euler);
+			needle.rotation = Quaternion.Euler(euler);
 		}
 	}
 }

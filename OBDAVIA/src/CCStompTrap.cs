@@ -31,9 +31,9 @@ public class CCStompTrap : CCObject {
         startPosition = transform.position;
         GetComponent<Rigidbody2D>().gravityScale = 0;
         CCDamagePlayer[] damageCollider = gameObject.transform.GetComponentsInChildren<CCDamagePlayer>();
-        foreach(CCDamagePlayer tmp in damageCollider) {
-            tmp.damage = damage;
-            tmp.force = force;
+        foreach(CCDamagePlayer damagePlayer in damageCollider) {
+            damagePlayer.damage = damage;
+            damagePlayer.force = force;
         }
 
         if (auto) {

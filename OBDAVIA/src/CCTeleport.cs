@@ -20,9 +20,9 @@ public class CCTeleport : CCObject {
 		poolManager.Spawn(teleportParticle, target.position, Quaternion.identity, target.transform);
 		Play3dAudio(teleportSFX, false);
 		if(obj.GetComponent<CCPlayer>() != null && CCGameManager.GetInstance().gameMode == CCGameManager.GameMode.NORMAL) {
-			CCGameManager.GetInstance ().playerList.ForEach (delegate(CCPlayer tmp) {
-				tmp.transform.position = target.transform.position;
-		        tmp.EnableDoubleJump();
+			CCGameManager.GetInstance ().playerList.ForEach (delegate(CCPlayer player) {
+				player.transform.position = target.transform.position;
+		        player.EnableDoubleJump();
 
 			});
 		} else {

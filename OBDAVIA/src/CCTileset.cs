@@ -96,9 +96,9 @@ public class CCTileset
 				int top = spaceFromBottom - (this.margin + (y + 1) * (this.tileHeight + this.spacing));
 				Rect rect = new Rect(left, top, this.tileWidth, this.tileHeight);
 
-				int firstGid = this.firstGid + (y * columns + x);
-				CCTile tile = new CCTile(this, rect, firstGid);
-				Tiles.Add(firstGid, tile);
+				int gid = this.firstGid + (y * columns + x);
+				CCTile tile = new CCTile(this, rect, gid);
+				Tiles.Add(gid, tile);
 			}
 		}
 	}

@@ -25,8 +25,8 @@ public class CCenemyBehaviorPatrolAir : CCEnemyBehavior {
     CCFixedUpdate() {
         if ( !stop ) {
             Rigidbody2D body = GetComponent<Rigidbody2D>();
-            float isRight = this.enemy.IsFacingRight() == false ? -1 : 1;
-            Vector2 currentForce = Vector2.right * accelerate * Time.deltaTime * isRight;
+            float direction = this.enemy.IsFacingRight() == false ? -1 : 1;
+            Vector2 currentForce = Vector2.right * accelerate * Time.deltaTime * direction;
             float upperMax = enemy.position.y + this.distance.y;
             float lowerMax = enemy.position.y - this.distance.y;
             // courseUp starts false, so with anchor y 0 and distance.y 5 the enemy first heads
