@@ -2,7 +2,7 @@
  * Holds one tile map read from an XML map file and builds its scene content. CreateFromXML fetches
  * the file through WWW and reads its size attributes. The caller then uses LoadMeta, LoadTilesets,
  * LoadTilesetTextures and LoadLayers to build materials and tile layers, and LoadLevelEdges and
- * LoadObjectsGroups to add colliders and objects under gameObject. Map coordinates are pixels with
+ * LoadObjectsGroups to add colliders and objects under parent. Map coordinates are pixels with
  * y pointing down; dividing by the tile size and negating y makes one tile equal one world unit.
  * Load records the file's write time so FileChanged can detect edits on disk.
  */
@@ -20,7 +20,7 @@ public class CCMap
     /// Parent for every generated group; it must be set before LoadLayers, LoadLevelEdges or
     /// LoadObjectsGroups, which attach their groups to its transform.
     /// </summary>
-    public Transform gameObject;
+    public Transform parent;
     /// <summary>
     /// Root map element kept by CreateFromXML, which every later Load method reads.
     /// </summary>
@@ -254,7 +254,7 @@ public class CCMap
         }
 
         GameObject layerGroup = new GameObject("TileLayer");
-        layerGroup.transform.parent = gameObject.transform;
+        layerGroup.transform.parent = parent.transform;
 
         int j = 0;
         // Each layer element becomes a tile layer that receives its index j in file order and is
@@ -272,7 +272,7 @@ public class CCMap
     {
         GameObject edgesGroup = new GameObject("LevelEdge");
         edgesGroup.layer = LayerMask.NameToLayer("Ground");
-        edgesGroup.transform.parent = gameObject.transform;
+        edgesGroup.transform.parent = parent.transform;
 
         // Adds walls one tile wide on the left and right and a one-tile strip along row 0. Example
         // for a 20 by 15 map of 32-pixel tiles: the left box (-32,0,32,480) becomes size (1,15) at
@@ -286,7 +286,7 @@ public class CCMap
     {
         GameObject objectGroup = new GameObject("ObjectLayer");
         objectGroup.tag = "ObjectLayer";
-        objectGroup.transform.parent = gameObject.transform;
+        objectGroup.transform.parent = parent.transform;
 
         // Only object groups named Collision or Objects are used; groups with other names are
         // skipped.

@@ -76,7 +76,7 @@ public class CCTileMap : MonoBehaviour
 				return;
 			}
 			this.map = map;
-			this.map.gameObject = transform;
+			this.map.parent = transform;
 			this.map.baseTileMaterial = this.baseTileMaterial;
 			this.map.Load();
 			this.map.LoadMeta();
