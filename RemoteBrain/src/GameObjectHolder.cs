@@ -151,7 +151,7 @@ namespace RemoteBrain {
             }
         }
 
-        public bool fieldOfFieldDirty { get { return mFieldOfViewDirty; } }
+        public bool fieldOfViewDirty { get { return mFieldOfViewDirty; } }
         public float fieldOfView {
             get { return mFieldOfView; }
             set {

@@ -514,7 +514,7 @@ namespace RemoteBrain
 			// Partial camera updates
 			else 
 			{		
-				if (holder.fieldOfFieldDirty == true )
+				if (holder.fieldOfViewDirty == true )
 				{
 					NetMessage netCameraMsg = new NetUpdateGameObjectMessage(holder.InstanceID, NetMessage.ENetGameObjectUpdateType.FieldOfView, holder.fieldOfView);
 					mNetworkManagerServer.SendMessage(netCameraMsg, holder.DirtyLastUpdate);
