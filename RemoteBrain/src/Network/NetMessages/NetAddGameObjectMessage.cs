@@ -107,7 +107,6 @@ namespace RemoteBrain.Network.NetMessages
 
         public NetAddGameObjectMessage()
         {
-            mSize = mSize;
             mNetAction = NetMessage.ENetAction.AddGameObject;
         }
         

@@ -17,7 +17,7 @@ namespace RemoteBrain
 				public string ShaderName { get { return mShaderName; } }
 
 				// Create net message.
-				public NetAddMaterialMessage() { mSize = mSize; mNetAction = ENetAction.AddMaterial; }
+				public NetAddMaterialMessage() { mNetAction = ENetAction.AddMaterial; }
 
 				// Send Net Message.
 				public NetAddMaterialMessage(int instanceID, string materialName, string shaderName)

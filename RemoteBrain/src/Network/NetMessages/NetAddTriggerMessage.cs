@@ -19,7 +19,6 @@ namespace RemoteBrain.Network.NetMessages
 
         public NetAddTriggerMessage()
         {
-            mSize = mSize;
             mNetAction = NetMessage.ENetAction.AddTrigger;
         }
         

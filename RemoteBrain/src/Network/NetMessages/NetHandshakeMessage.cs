@@ -19,7 +19,6 @@ namespace RemoteBrain.Network.NetMessages
         
         public NetHandshakeMessage()
         {
-            mSize = mSize;
             mNetAction = NetMessage.ENetAction.Handshake;
         }
 

@@ -12,7 +12,7 @@ namespace RemoteBrain
 				public int id { get { return mID; } }
 
 				// Used to create message.
-				public NetRemoveTriggerMessage() { mSize = mSize; mNetAction = ENetAction.RemoveTrigger; }
+				public NetRemoveTriggerMessage() { mNetAction = ENetAction.RemoveTrigger; }
 
 				// Used to send message.
 				public NetRemoveTriggerMessage(int id) 

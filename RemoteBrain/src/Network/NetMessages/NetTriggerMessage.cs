@@ -12,7 +12,7 @@ namespace RemoteBrain
 				public int id { get { return mID; } }
 
 				// Used to create message.
-				public NetTriggerMessage() { mSize = mSize; mNetAction = ENetAction.Trigger; }
+				public NetTriggerMessage() { mNetAction = ENetAction.Trigger; }
 
 				// Used to send message.
 				public NetTriggerMessage(int id)

@@ -17,7 +17,7 @@ namespace RemoteBrain
 				public object NewValue { get { return mNewValue; } }
 
 				// Used to create message.
-				public NetUpdateGameObjectMessage() { mSize = mSize; mNetAction = ENetAction.UpdateGameObject; }
+				public NetUpdateGameObjectMessage() { mNetAction = ENetAction.UpdateGameObject; }
 
 				// Used to send message.
 				public NetUpdateGameObjectMessage(int instanceID, ENetGameObjectUpdateType updateType, object newValue)

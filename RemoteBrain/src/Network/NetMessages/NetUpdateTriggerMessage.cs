@@ -15,7 +15,7 @@ namespace RemoteBrain
 				public int id { get { return mID; } }
 				
 				// Used to create message.
-				public NetUpdateTriggerMessage() { mSize = mSize; mNetAction = ENetAction.UpdateTrigger; }
+				public NetUpdateTriggerMessage() { mNetAction = ENetAction.UpdateTrigger; }
 
 				// Used to send message.
 				public NetUpdateTriggerMessage(string name, int id)
