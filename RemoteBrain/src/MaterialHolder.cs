@@ -263,7 +263,7 @@ namespace RemoteBrain
 					if( mMaterialPropertys[i].Type == ShaderHolder.ShaderPropType.Float )
 					{
 						float value = mat.GetFloat(mMaterialPropertys[i].PropTypeID);
-						if( !mMaterialPropertys[i].UpdatedOnce || mMaterialPropertysChanged || (float)mMaterialPropertys[i].Value != (float)value)
+						if( !mMaterialPropertys[i].UpdatedOnce || mMaterialPropertysChanged || (float)mMaterialPropertys[i].Value != value)
 						{
 							mMaterialPropertys[i].Value = value;
 						}

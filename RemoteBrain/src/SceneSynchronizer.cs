@@ -81,10 +81,8 @@ namespace RemoteBrain
         {
             // Add nodes.
             var gos = UnityEngine.Object.FindObjectsOfType<GameObject>();
-            foreach(var iter in gos)
+            foreach(var go in gos)
             {
-                GameObject go = iter as GameObject;
-
                 AddNewGO(go);
             }
         }

@@ -75,7 +75,7 @@ namespace RemoteBrain
 						mUpdateType == ENetGameObjectUpdateType.RendererType ||
 						mUpdateType == ENetGameObjectUpdateType.CameraType )
 					{
-						mNewValue = (int)DecodeInt(bytes, ref pos);
+						mNewValue = DecodeInt(bytes, ref pos);
 					}
 					else if( mUpdateType == ENetGameObjectUpdateType.Name )
 					{
