@@ -165,8 +165,7 @@ namespace RemoteBrain
 		//     be terminated
 		public new bool Update()
 		{
-			bool updateResult = base.Update();
-            return updateResult;
+			return base.Update();
 		}
 
 		private IPAddress GetHostIP()
@@ -180,8 +179,7 @@ namespace RemoteBrain
 					{
 						if (ip.Address.AddressFamily == AddressFamily.InterNetwork)
 						{
-							IPAddress hostIP = ip.Address;
-							return hostIP;
+							return ip.Address;
 						}
 					}
 				}

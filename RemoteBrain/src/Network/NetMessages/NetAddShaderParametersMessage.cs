@@ -121,8 +121,7 @@ namespace RemoteBrain.Network.NetMessages
             // 编码参数类型
             foreach (ENetMaterialParameterType type in mParameterTypes)
             {
-                int intType = (int)type;
-                EncodeInt(bytes, ref pos, intType);
+                EncodeInt(bytes, ref pos, (int)type);
             }
 
             return true;

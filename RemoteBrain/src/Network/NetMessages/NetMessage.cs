@@ -183,8 +183,7 @@ namespace RemoteBrain.Network.NetMessages
             // size: int | 4 bytes
             // netAction: int | 4 bytes
             EncodeInt(bytes, ref pos, mSize);
-            int netAction = (int)mNetAction;
-            EncodeInt(bytes, ref pos, netAction);
+            EncodeInt(bytes, ref pos, (int)mNetAction);
             return true;
         }
 

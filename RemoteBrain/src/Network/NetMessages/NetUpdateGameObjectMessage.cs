@@ -32,8 +32,7 @@ namespace RemoteBrain
 							mSize += 4;
 							break;
 						case ENetGameObjectUpdateType.Name:
-							string value0 = (string)newValue;
-							mSize += 4 + StringSize(value0);
+							mSize += 4 + StringSize((string)newValue);
 							break;
 						case ENetGameObjectUpdateType.Active:
 						case ENetGameObjectUpdateType.RendererEnabled:
@@ -114,8 +113,7 @@ namespace RemoteBrain
 					
 					EncodeInt(bytes, ref pos, mInstanceID);
 
-					int type = (int)mUpdateType;
-					EncodeInt(bytes, ref pos, type);
+					EncodeInt(bytes, ref pos, (int)mUpdateType);
 					
 					if( mUpdateType == ENetGameObjectUpdateType.Parent ||
 					    mUpdateType == ENetGameObjectUpdateType.RendererType ||

@@ -187,8 +187,7 @@ namespace RemoteBrain.Network.NetMessages
             EncodeInt(bytes, ref pos, mParameterIndex);
 
             // 编码参数类型
-            int parameterType = (int)mParameterType;
-            EncodeInt(bytes, ref pos, parameterType);
+            EncodeInt(bytes, ref pos, (int)mParameterType);
 
             switch (mParameterType)
             {
