@@ -343,9 +343,9 @@ namespace RemoteBrain {
 
                     SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
                     if (sprite != null && sprite.sprite != null) {
-                        Vector3 tmpV = go.transform.position - sprite.bounds.min;
-                        mBoundMax.x = tmpV.x / sprite.bounds.size.x;
-                        mBoundMax.y = tmpV.y / sprite.bounds.size.y;
+                        Vector3 pivotOffset = go.transform.position - sprite.bounds.min;
+                        mBoundMax.x = pivotOffset.x / sprite.bounds.size.x;
+                        mBoundMax.y = pivotOffset.y / sprite.bounds.size.y;
                     }
                 } else {
                     mBoundMax = Vector3.zero;

@@ -105,8 +105,8 @@ namespace RemoteBrain
                     {
                         var gameObjectHolder = holder as GameObjectHolder;
                         
-                        bool active = gameObjectHolder.Sync(mFindGameObjectHolderDel);
-                        if(active == false)
+                        bool exists = gameObjectHolder.Sync(mFindGameObjectHolderDel);
+                        if(exists == false)
                         {
                             mRemovedHolders.Add(holder);
                         }

@@ -220,8 +220,8 @@ namespace RemoteBrain
 				mMulticastSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 				mMulticastSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, new MulticastOption(groupIP));
 				mMulticastSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, 1);
-				IPEndPoint localEndPoint = new IPEndPoint(groupIP, NetworkPort.MulticastPort);
-				mMulticastSocket.Connect(localEndPoint);
+				IPEndPoint groupEndPoint = new IPEndPoint(groupIP, NetworkPort.MulticastPort);
+				mMulticastSocket.Connect(groupEndPoint);
 			}
 			catch (Exception)
 			{
