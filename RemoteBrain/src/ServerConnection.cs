@@ -133,7 +133,7 @@ namespace RemoteBrain
 			}
 
 			//multicast information
-			long currentTime = DateTime.UtcNow.Ticks / 10000;
+			long currentTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 			if (mLastMulticast + mMulticastDelta < currentTime)
 			{
 				if( mMulticastSocket != null && mMulticastMessage != null )

@@ -56,7 +56,7 @@ namespace RemoteBrain.Network
 		//     called when socket connection is established, resets buffers and sends handshake
 		public void ConnecionEstablished()
 		{
-			mLastArrivedComTime = DateTime.UtcNow.Ticks / 10000;
+			mLastArrivedComTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 			mLastSentComTime = mLastArrivedComTime;
 			mIncomingBufferPos = 0;
 			mOutgoingBufferPos = 0;
@@ -104,7 +104,7 @@ namespace RemoteBrain.Network
 					{
 						HandleHandshake();
 					}
-					long currentTime = DateTime.UtcNow.Ticks / 10000;
+					long currentTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 					if (currentTime - mLastArrivedComTime > mMaxTimeNoCom)
 					{
 						return false;
@@ -152,7 +152,7 @@ namespace RemoteBrain.Network
 		{
 			if (outgoingMessages.Count == 0)
 			{
-				long currentTime = DateTime.UtcNow.Ticks / 10000;
+				long currentTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 				if (currentTime - mLastSentComTime > 12500)
 				{
 					outgoingMessages.Add(new NetKeepAliveMessage());
@@ -215,7 +215,7 @@ namespace RemoteBrain.Network
 						if (sent > 0)
 						{
 							totalSent += sent;
-							mLastSentComTime = DateTime.UtcNow.Ticks / 10000;
+							mLastSentComTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 							if (mOutgoingBufferPos > sent)
 							{
 								Buffer.BlockCopy(mOutgoingBuffer, sent, mOutgoingBuffer, 0, mOutgoingBufferPos - sent);
@@ -255,7 +255,7 @@ namespace RemoteBrain.Network
 					if (received > 0)
 					{
 						mIncomingBufferPos += received;
-						mLastArrivedComTime = DateTime.UtcNow.Ticks / 10000;
+						mLastArrivedComTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 					}
 					else
 					{
