@@ -81,10 +81,8 @@ namespace RemoteBrain
         {
             // Add nodes.
             var gos = UnityEngine.Object.FindObjectsOfType<GameObject>();
-            foreach(var iter in gos)
+            foreach(var go in gos)
             {
-                GameObject go = iter as GameObject;
-
                 AddNewGO(go);
             }
         }
@@ -107,8 +105,8 @@ namespace RemoteBrain
                     {
                         var gameObjectHolder = holder as GameObjectHolder;
                         
-                        bool active = gameObjectHolder.Sync(mFindGameObjectHolderDel);
-                        if(active == false)
+                        bool exists = gameObjectHolder.Sync(mFindGameObjectHolderDel);
+                        if(exists == false)
                         {
                             mRemovedHolders.Add(holder);
                         }

@@ -133,7 +133,7 @@ namespace RemoteBrain
 			}
 
 			//multicast information
-			long currentTime = DateTime.UtcNow.Ticks / 10000;
+			long currentTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 			if (mLastMulticast + mMulticastDelta < currentTime)
 			{
 				if( mMulticastSocket != null && mMulticastMessage != null )
@@ -165,8 +165,7 @@ namespace RemoteBrain
 		//     be terminated
 		public new bool Update()
 		{
-			bool updateResult = base.Update();
-            return updateResult;
+			return base.Update();
 		}
 
 		private IPAddress GetHostIP()
@@ -180,8 +179,7 @@ namespace RemoteBrain
 					{
 						if (ip.Address.AddressFamily == AddressFamily.InterNetwork)
 						{
-							IPAddress hostIP = ip.Address;
-							return hostIP;
+							return ip.Address;
 						}
 					}
 				}
@@ -222,8 +220,8 @@ namespace RemoteBrain
 				mMulticastSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 				mMulticastSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, new MulticastOption(groupIP));
 				mMulticastSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, 1);
-				IPEndPoint localEndPoint = new IPEndPoint(groupIP, NetworkPort.MulticastPort);
-				mMulticastSocket.Connect(localEndPoint);
+				IPEndPoint groupEndPoint = new IPEndPoint(groupIP, NetworkPort.MulticastPort);
+				mMulticastSocket.Connect(groupEndPoint);
 			}
 			catch (Exception)
 			{

@@ -17,7 +17,7 @@ namespace RemoteBrain
 				public object NewValue { get { return mNewValue; } }
 
 				// Used to create message.
-				public NetUpdateGameObjectMessage() { mSize = mSize; mNetAction = ENetAction.UpdateGameObject; }
+				public NetUpdateGameObjectMessage() { mNetAction = ENetAction.UpdateGameObject; }
 
 				// Used to send message.
 				public NetUpdateGameObjectMessage(int instanceID, ENetGameObjectUpdateType updateType, object newValue)
@@ -32,8 +32,7 @@ namespace RemoteBrain
 							mSize += 4;
 							break;
 						case ENetGameObjectUpdateType.Name:
-							string value0 = (string)newValue;
-							mSize += 4 + StringSize(value0);
+							mSize += 4 + StringSize((string)newValue);
 							break;
 						case ENetGameObjectUpdateType.Active:
 						case ENetGameObjectUpdateType.RendererEnabled:
@@ -75,7 +74,7 @@ namespace RemoteBrain
 						mUpdateType == ENetGameObjectUpdateType.RendererType ||
 						mUpdateType == ENetGameObjectUpdateType.CameraType )
 					{
-						mNewValue = (int)DecodeInt(bytes, ref pos);
+						mNewValue = DecodeInt(bytes, ref pos);
 					}
 					else if( mUpdateType == ENetGameObjectUpdateType.Name )
 					{
@@ -114,8 +113,7 @@ namespace RemoteBrain
 					
 					EncodeInt(bytes, ref pos, mInstanceID);
 
-					int type = (int)mUpdateType;
-					EncodeInt(bytes, ref pos, type);
+					EncodeInt(bytes, ref pos, (int)mUpdateType);
 					
 					if( mUpdateType == ENetGameObjectUpdateType.Parent ||
 					    mUpdateType == ENetGameObjectUpdateType.RendererType ||
