@@ -80,7 +80,7 @@ namespace RemoteBrain
 				}
 				else
 				{
-					mServerConnection.UpdateListner();
+					mServerConnection.UpdateListener();
 					if (mServerConnection.Connected == true)
 					{
 						//client connected, clear all messages

@@ -27,12 +27,12 @@ namespace RemoteBrain
         {
             get
             {
-                return mPedningHolders.Count == 0 && (mUpdatedHolders.Count > 0 || mNewHolders.Count > 0 || mRemovedHolders.Count > 0);
+                return mPendingHolders.Count == 0 && (mUpdatedHolders.Count > 0 || mNewHolders.Count > 0 || mRemovedHolders.Count > 0);
             }
         }
 
         private List<Holder> mUpdatedHolders              = new List<Holder>();
-        private List<Holder> mPedningHolders = new List<Holder>();
+        private List<Holder> mPendingHolders = new List<Holder>();
         private List<Holder> mNewHolders     = new List<Holder>();
         private List<Holder> mRemovedHolders = new List<Holder>();
 
@@ -46,7 +46,7 @@ namespace RemoteBrain
         public void Reset()
         {
             mUpdatedHolders.Clear();
-            mPedningHolders.Clear();
+            mPendingHolders.Clear();
             mNewHolders.Clear();
             mRemovedHolders.Clear();
         }
@@ -56,12 +56,12 @@ namespace RemoteBrain
             switch(mUpdateStage)
             {
                 case UpdateStage.Add:
-                    var tmp = mPedningHolders;
-                    mPedningHolders = mUpdatedHolders;
+                    var tmp = mPendingHolders;
+                    mPendingHolders = mUpdatedHolders;
                     mUpdatedHolders = tmp;
                     mRemovedHolders.Clear();
 
-                    mPedningHolders.AddRange(mNewHolders);
+                    mPendingHolders.AddRange(mNewHolders);
                     AddSceneNodes();
 
                     mUpdateStage = UpdateStage.Update;
@@ -69,7 +69,7 @@ namespace RemoteBrain
 
                 case UpdateStage.Update:
                     UpdatePending();
-                    if(mPedningHolders.Count == 0)
+                    if(mPendingHolders.Count == 0)
                     {
                         mUpdateStage = UpdateStage.Add;
                     }
@@ -89,10 +89,10 @@ namespace RemoteBrain
 
         private void UpdatePending()
         {
-            for(int i = 0; i < mMaxObjPerUpdate && mPedningHolders.Count > 0; ++i)
+            for(int i = 0; i < mMaxObjPerUpdate && mPendingHolders.Count > 0; ++i)
             {
-                var holder = mPedningHolders[0];
-                mPedningHolders.RemoveAt(0);
+                var holder = mPendingHolders[0];
+                mPendingHolders.RemoveAt(0);
                 
                 if(holder == null)
                 {
@@ -143,7 +143,7 @@ namespace RemoteBrain
             GameObjectHolder ret = mUpdatedHolders.Find(x => x.InstanceID == instanceID && x.ObjectType == Holder.EObjectType.GameObjectObject) as GameObjectHolder;
             if(ret == null)
             {
-                ret = mPedningHolders.Find(x => x.InstanceID == instanceID && x.ObjectType == Holder.EObjectType.GameObjectObject) as GameObjectHolder;
+                ret = mPendingHolders.Find(x => x.InstanceID == instanceID && x.ObjectType == Holder.EObjectType.GameObjectObject) as GameObjectHolder;
                 if(ret == null)
                 {
                     ret = mNewHolders.Find(x => x.InstanceID == instanceID && x.ObjectType == Holder.EObjectType.GameObjectObject) as GameObjectHolder;
@@ -188,7 +188,7 @@ namespace RemoteBrain
                     for(int i = 0; i < gameObjectHolder.MaterialsInstanceID.Length; ++i)
                     {
                         int matInstID = gameObjectHolder.MaterialsInstanceID[i];
-                        var materialHolder = mPedningHolders.Find(x => x.InstanceID == matInstID && x.ObjectType == Holder.EObjectType.MaterialObject) as MaterialHolder;
+                        var materialHolder = mPendingHolders.Find(x => x.InstanceID == matInstID && x.ObjectType == Holder.EObjectType.MaterialObject) as MaterialHolder;
                         if(materialHolder == null)
                         {
                             materialHolder = mNewHolders.Find(x => x.InstanceID == matInstID && x.ObjectType == Holder.EObjectType.MaterialObject) as MaterialHolder;

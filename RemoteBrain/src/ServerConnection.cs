@@ -104,7 +104,7 @@ namespace RemoteBrain
 			}
 		}
 
-		public void UpdateListner()
+		public void UpdateListener()
 		{
 			if( mListenSockets == null )
 			{
@@ -125,7 +125,7 @@ namespace RemoteBrain
 						if (mSocket != null)
 						{
 							Debug.Log("<color=#6E4299ff><RemoteBrain></color> connected to: " + mSocket.RemoteEndPoint.ToString());
-							ConnecionEstablished();
+							ConnectionEstablished();
 							break;
 						}
 					}

@@ -54,7 +54,7 @@ namespace RemoteBrain.Network
 
 		// Summary:
 		//     called when socket connection is established, resets buffers and sends handshake
-		public void ConnecionEstablished()
+		public void ConnectionEstablished()
 		{
 			mLastArrivedComTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 			mLastSentComTime = mLastArrivedComTime;
