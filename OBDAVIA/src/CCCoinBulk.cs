@@ -1,6 +1,6 @@
 /*
  * The coins an enemy carries (put beside its CCEnemy): when the enemy dies with coinsOnDeath,
- * Drop spawns GetCointCount coins from the pool at its position and throws them up and apart.
+ * Drop spawns GetCoinCount coins from the pool at its position and throws them up and apart.
  */
 using UnityEngine;
 
@@ -11,13 +11,13 @@ public class CCCoinBulk : MonoBehaviour {
 	/// <summary>
 	/// Every bulk holds the same number of coins; the coin mission counts an enemy's coins with it.
 	/// </summary>
-	public static int GetCointCount() {
+	public static int GetCoinCount() {
 		return 5;
 	}
 
 	public void Drop() {
 		CCPoolManager poolManager = CCGameManager.GetInstance().poolManager;
-		for (int i = 0; i < GetCointCount(); i++) {
+		for (int i = 0; i < GetCoinCount(); i++) {
 			CCPoolObject coin = poolManager.Spawn(coinPrefab, transform.position, Quaternion.identity);
 			Rigidbody2D body = coin.gameObject.GetComponent<Rigidbody2D>();
 			if (body != null) {

@@ -76,8 +76,8 @@ public class CCInfoOverlay : MonoBehaviour
 
 	public void BeforeOpeningOverlay ()
 	{
-		foreach (CCInfoOverlayListener listerner in overlayListenerList) {
-			listerner.BeforeOpeningOverlay ();
+		foreach (CCInfoOverlayListener listener in overlayListenerList) {
+			listener.BeforeOpeningOverlay ();
 		}
 		DisableButtons ();
 		isInAnimation = true;
@@ -91,15 +91,15 @@ public class CCInfoOverlay : MonoBehaviour
 	{
 		isInAnimation = false;
 		EnableButtonsWithDelay ();
-		foreach (CCInfoOverlayListener listerner in overlayListenerList) {
-			listerner.AfterOpeningOverlay ();
+		foreach (CCInfoOverlayListener listener in overlayListenerList) {
+			listener.AfterOpeningOverlay ();
 		}
 	}
 
 	public void BeforeClosingOverlay ()
 	{
-		foreach (CCInfoOverlayListener listerner in overlayListenerList) {
-			listerner.BeforeClosingOverlay ();
+		foreach (CCInfoOverlayListener listener in overlayListenerList) {
+			listener.BeforeClosingOverlay ();
 		}
 		DisableButtons ();
 		isInAnimation = true;
@@ -110,8 +110,8 @@ public class CCInfoOverlay : MonoBehaviour
 		isOpen = false;
 		isInAnimation = false;
 		EnableButtons ();
-		foreach (CCInfoOverlayListener listerner in overlayListenerList) {
-			listerner.AfterClosingOverlay ();
+		foreach (CCInfoOverlayListener listener in overlayListenerList) {
+			listener.AfterClosingOverlay ();
 		}
 	}
 

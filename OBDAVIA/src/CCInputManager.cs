@@ -72,7 +72,7 @@ public class CCInputManager : MonoBehaviour
 	/// </summary>
 	void ConnectionDisconnectionDevicesHack()
 	{
-		List<InputDevice> assignedsInputDevcies = new List<InputDevice>();
+		List<InputDevice> assignedInputDevices = new List<InputDevice>();
 		List<CCPlayer> playerForRemove = new List<CCPlayer>();
 			
 		// bind inputdevice again to player
@@ -94,9 +94,9 @@ public class CCInputManager : MonoBehaviour
 			
 			foreach (InputDevice inputDevice in availableInputDevice)
 			{
-				if(!assignedsInputDevcies.Contains(inputDevice))
+				if(!assignedInputDevices.Contains(inputDevice))
 				{
-					assignedsInputDevcies.Add(inputDevice);
+					assignedInputDevices.Add(inputDevice);
 					isAssigned = true;
 					player.inputDevice = inputDevice;
 					CCPlayerController playerController = player.GetComponent<CCPlayerController>();
@@ -384,7 +384,7 @@ public class CCInputManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The object is activated before its buttons. CustumDisable deactivates the buttons first and
+	/// The object is activated before its buttons. CustomDisable deactivates the buttons first and
 	/// then the object.
 	/// </summary>
 	public void CustomEnable ()
@@ -393,7 +393,7 @@ public class CCInputManager : MonoBehaviour
 		EnableTouchbuttons();
 	}
 	
-	public void CustumDisable ()
+	public void CustomDisable ()
 	{
 		DisableTouchButtons();
 		this.gameObject.SetActive(false);

@@ -55,7 +55,7 @@ public class CCMissionCoinMin : CCAbstractMission
 		{
 			if (enemy.coinsOnDeath)
 			{
-				count += CCCoinBulk.GetCointCount() * CCCollectable.GetCoinAmount();
+				count += CCCoinBulk.GetCoinCount() * CCCollectable.GetCoinAmount();
 			}
 		}
 		//Return Collectable coin count + enemy falling coin count.

@@ -6,7 +6,7 @@ public class CCSoundVolumeSettings : MonoBehaviour
 {
     public TextMeshPro soundVolumeLabel;
 
-    private float spetSize = 0.1f;
+    private float stepSize = 0.1f;
 
     void Start()
     {
@@ -23,7 +23,7 @@ public class CCSoundVolumeSettings : MonoBehaviour
     public void NextVolume()
     {
         float volume = CCDataManager.LoadSoundVolumeSettings();
-        float newVolume = (float)System.Math.Round(volume - spetSize, 1);
+        float newVolume = (float)System.Math.Round(volume - stepSize, 1);
 
         if(newVolume < 0) {
             newVolume = 1.0f;

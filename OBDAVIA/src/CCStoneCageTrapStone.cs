@@ -14,7 +14,7 @@ public class CCStoneCageTrapStone : CCObject {
         currentDamage = damage;
     }
 
-    private void RemoceStone() {
+    private void RemoveStone() {
         RemoveDamage();
         Destroy(gameObject);
     }
@@ -24,20 +24,20 @@ public class CCStoneCageTrapStone : CCObject {
     }
 
     public override void OnCollisionEnterGround(Collision2D coll) {
-        RemoceStone();
+        RemoveStone();
     }
 
     public override void OnCollisionEnterPlayer(CCPlayer player, Collision2D coll) {
         if(currentDamage > 0) {
             player.Hit(currentDamage, false, this.gameObject);
         }
-        RemoceStone();
+        RemoveStone();
     }
 
     public override void OnCollisionEnterEnemy(CCEnemy enemy, Collision2D coll) {
         if (currentDamage > 0) {
             enemy.Hit(currentDamage, false, this.gameObject);
         }
-        RemoceStone();
+        RemoveStone();
     }
 }

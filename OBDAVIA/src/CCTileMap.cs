@@ -58,7 +58,7 @@ public class CCTileMap : MonoBehaviour
 
 	public void LoadMap()
 	{
-		CCGameManager.GetInstance().ccInputManager.CustumDisable();
+		CCGameManager.GetInstance().ccInputManager.CustomDisable();
 		if (CCGameManager.GetInstance().GetFirstPlayer())
 		{
 			CCGameManager.GetInstance().GetFirstPlayer().transform.parent = null;
