@@ -52,7 +52,6 @@ public class CCCustomMapsController : MonoBehaviour {
         instance = this;
         loadingPanel.gameObject.SetActive (true);
         ShowLoadingLabel ();
-        instance = this;
         CheckDirectories();
         RefreshMaps();
     }
