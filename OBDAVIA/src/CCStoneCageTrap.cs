@@ -49,7 +49,7 @@ public class CCStoneCageTrap : CCObject {
             }
         }
 
-        GameObject gObj = Instantiate(stonePackPrefab, this.transform.position, Quaternion.identity) as GameObject;
+        GameObject gObj = Instantiate(stonePackPrefab, this.transform.position, Quaternion.identity);
         gObj.gameObject.transform.parent = this.gameObject.transform;
         empty = false;
         spriteRenderer.sprite = closeSprite;

@@ -131,7 +131,7 @@ public class CCTileMap : MonoBehaviour
 				Debug.LogWarning("!ERROR! TileMap cannot find:" + mapObject.name + " [" + mapObject.type + "]");
 				return;
 			}
-			GameObject copy = Instantiate(prefab) as GameObject;
+			GameObject copy = Instantiate(prefab);
 			copy.transform.parent = poolManager.getDefaultPoolObjectParent();
 			if (mapObject.name == string.Empty)
 			{
